@@ -1,0 +1,73 @@
+using System;
+using Xamarin.Forms;
+
+namespace eRedbook
+{
+	/// <summary>
+	/// Read-only page showing the about text, built the same way as the terms page.
+	/// </summary>
+	public class About : ContentPage
+	{
+		Button navBarLeftButton;
+		Label pageTitle;
+		ScrollView scrollView;
+		/// <summary>
+		/// Skips the scroll on the first size change, which is the initial layout, so the page
+		/// opens at the top.
+		/// </summary>
+		bool isFirst;
+		public About ()
+		{
+			navBarLeftButton = new navigationBarLeftButton { Image="backButton.png" };
+			pageTitle = new Label { Text = AppResources.About };
+			isFirst = true;
+
+			NavigationPage.SetHasNavigationBar (this, false);
+			var navigationBar = CustomNavigationBar.CreateNavigationBar (navBarLeftButton, null, pageTitle);
+
+			SizeChanged += (sender, e) => {
+				CustomNavigationBar.ChangeNavBarHeight(this, navigationBar, pageTitle);
+
+				if (!isFirst && Content != null && scrollView != null) {
+					// Scrolls to half the gap between content height and page height, e.g. content
+					// 1000 and page 600 gives 200. Math.Abs keeps the offset positive when the
+					// content is shorter.
+					scrollView.ScrollToAsync (0, Math.Abs (scrollView.Content.Height - Content.Height) / 2, true);
+				}
+
+				isFirst = false;
+			};
+
+			navBarLeftButton.Clicked += (sender, e) => {
+				Navigation.PopAsync ();
+			};
+
+			Title = AppResources.About;
+
+			BackgroundColor = Color.White;
+
+
+			var groupContent = AppResources.About_Quabetro;
+			var groupLabel = new Label { Text = groupContent, FontSize = 16 };
+
+			scrollView = new ScrollView {
+				VerticalOptions = LayoutOptions.FillAndExpand,
+				Padding = Constants.contentPagePadding,
+				Content = new StackLayout {
+					Spacing = 0,
+					Children = {
+						groupLabel
+					}
+				}
+			};
+
+			Content = new StackLayout {
+				Spacing = 0,
+				Children = {
+					navigationBar,
+					scrollView
+				}
+			};
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using Android.App;
+using Android.Content;
+using Xamarin.Forms;
+using eRedbook.Droid;
+
+
+namespace eRedbook.Droid
+{
+    public class Alert_Droid : IAlert
+    {
+        /// <summary>
+        /// Common.isAlertVisible tracks whether a dialog is showing; it is cleared only when the
+        /// positive button is tapped.
+        /// </summary>
+        public void ShowAlert(string message, string buttonText)
+        {
+            AlertDialog.Builder builder = new AlertDialog.Builder(Xamarin.Forms.Forms.Context);
+
+            builder.SetMessage(message);
+
+
+            builder.SetPositiveButton(buttonText, (senderAlert, args) => {
+                Common.isAlertVisible = false;
+            });
+            Dialog dialog = builder.Create();
+            dialog.Show();
+            Common.isAlertVisible = true;
+        }
+    }
+}
