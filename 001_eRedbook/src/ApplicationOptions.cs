@@ -163,12 +163,12 @@ namespace eRedbook
 
             //setup the show only API section
 
-            AbsoluteLayout showOnlyAPIRow = SwitchCellTemplate.CreateSwitchCellLayout(showOnlyAPILabel, showOnlyAPISwitch, Color.FromHex("fafafa"));
+            StackLayout showOnlyAPIRow = SwitchCellTemplate.CreateSwitchCellLayout(showOnlyAPILabel, showOnlyAPISwitch, Color.FromHex("fafafa"));
             // The switch is set before its Toggled handler is attached, so showing the stored flag
             // doesn't trigger a save.
             showOnlyAPISwitch.IsToggled = Constants.showOnlyAPIFlag;
             showOnlyAPISwitch.Toggled += ShowOnlyAPISwitch_Toggled;
-            AbsoluteLayout emptyRow0 = SwitchCellTemplate.CreateEmptyRow();
+            StackLayout emptyRow0 = SwitchCellTemplate.CreateEmptyRow();
 
 
 
@@ -185,13 +185,13 @@ namespace eRedbook
             tgrManageFavourites.Tapped += (object sender, EventArgs e) =>
             {
                 Common.CreateClickEffect(manageFavouritesRow);
-                Navigation.PushAsync(new ManageFavorites(true, Constants.managerFavoritesTubeType));
+                Navigation.PushAsync(new ManageFavorites(true, Constants.managerFavoritesTubeType, null));
             };
             manageFavouritesRow.GestureRecognizers.Add(tgrManageFavourites);
 
 
             //setup terms and conditions segue row
-            AbsoluteLayout emptyRow1 = SwitchCellTemplate.CreateEmptyRow();
+            StackLayout emptyRow1 = SwitchCellTemplate.CreateEmptyRow();
             termsAndConditionsLabel = LabelWithArrowTemplate.CreateLeftLabel();
             termsAndConditionsLabel.Text = AppResources.Terms_and_Conditions;
             StackLayout lefttermsAndConditionsLabel = LabelWithArrowTemplate.CreateLeftLabelLayout(termsAndConditionsLabel);

@@ -617,7 +617,9 @@ namespace eRedbook
                 base.uOMChanged( index );
                 int od_SelectedIndex = -1;
                 string odValue = "";
-                pickerObject[ index ].uoM = unitOfMeasureObjects[ index ].unit;
+                if ( index < 3 ) {
+                    pickerObject[ index ].uoM = unitOfMeasureObjects[ index ].unit;
+                }
                 switch ( index ) {
                     #region OD
                     case 0:
@@ -698,6 +700,13 @@ namespace eRedbook
                         pickerRows[ 2 ].RegisterSelectedIndexChangeEvent();
                         break;
                         #endregion
+                    case 3:
+                        // The depth is converted from its last unit to the new one, then the unit
+                        // and label follow.
+                        fieldValues[ 0 ] = Common.ConvertUnitOnUOMChange( Enums.unitType.Length, fieldValues[ 0 ], depthUnit, unitOfMeasureObjects[ 3 ].unit );
+                        depthUnit = unitOfMeasureObjects[ 3 ].unit;
+                        depthUnitLabel.Text = Common.CreateUnitLabelForNewEntryFields( fieldValues[ 0 ], depthUnit );
+                        break;
                 }
             } catch ( Exception ) { }
         }

@@ -107,7 +107,7 @@ namespace eRedbook
 			customTab = TabsTemplate.CreateCustomTab(btnCasing, btnTubing, btnDp, btnCt);
 			// Casing is highlighted by default, before any tab is clicked.
 			Common.HighlightButton(btnCasing, btnCasing, btnTubing, btnDp, btnCt);
-			if (Constants.selectedModule == Enums.targetPageIds.Casing || Constants.selectedModule == Enums.targetPageIds.TubInCasing || Constants.selectedModule == Enums.targetPageIds.Capacity)
+			if (Constants.selectedModule == Enums.targetPageIds.DimensionsStrengths || Constants.selectedModule == Enums.targetPageIds.TubInCasing || Constants.selectedModule == Enums.targetPageIds.Capacity)
 			{
 				//selection Buttons
 				resetSelections = ButtonsTemplate.CreateButton();

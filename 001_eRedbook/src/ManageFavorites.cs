@@ -147,7 +147,14 @@ namespace eRedbook
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.CenterAndExpand,
-                        TextColor = Color.Black
+                        TextColor = Color.Black,
+                        Text = Constants.checkBoxUnChecked
+                    };
+                    // A tap flips the box between the two states and marks the rows again.
+                    oneCheckbox.Clicked += (sender, e) =>
+                    {
+                        oneCheckbox.Text = oneCheckbox.Text == Constants.checkBoxChecked ? Constants.checkBoxUnChecked : Constants.checkBoxChecked;
+                        checkBoxClicked();
                     };
                     checkBox.Add(oneCheckbox);
                     var listLabel = new Label()

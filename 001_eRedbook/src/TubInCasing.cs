@@ -226,7 +226,7 @@ namespace eRedbook
                     innerCasingrightArrows[innreCasingindexList].SetBinding(Image.OpacityProperty, "rightArrowOpacity");
 
  
-                    AbsoluteLayout customRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout(leftLabel,innerCasingrightArrows[innreCasingindexList], innerCasingunitLabels[innreCasingindexList]);
+                    AbsoluteLayout customRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout(leftLabel,innerCasingrightArrows[innreCasingindexList], innerCasingunitLabels[innreCasingindexList], null);
                     customRow.SetBinding(AbsoluteLayout.BackgroundColorProperty, "rowColor");
 
                     TapGestureRecognizer singleTapGestureRecognizer = new TapGestureRecognizer();
@@ -795,7 +795,7 @@ namespace eRedbook
                 else
                 {
 
-                Navigation.PushAsync(new Results(AppResources.OD, oD_uoM, innerID, AppResources.ID, iD_uoM, outerOD,
+                Navigation.PushAsync(new Results(AppResources.ID, oD_uoM, innerID, AppResources.OD, iD_uoM, outerOD,
                 AppResources.Depth, depth_uoM, insideOD, results, AppResources.Weight, weight_uoM, outerID));
                 }
             }

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using eRedbook.Droid;
 
 
+[assembly: Dependency(typeof(Alert_Droid))]
 namespace eRedbook.Droid
 {
     public class Alert_Droid : IAlert

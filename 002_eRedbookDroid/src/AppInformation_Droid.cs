@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using eRedbook.Droid;
 
+[assembly: Dependency(typeof(AppInformation_Droid))]
 namespace eRedbook.Droid
 {
     public class AppInformation_Droid : IAppInformation

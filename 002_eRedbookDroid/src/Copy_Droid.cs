@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using eRedbook.Droid;
 
+[assembly: Dependency(typeof(Copy_Droid))]
 namespace eRedbook.Droid
 {
     public class Copy_Droid : ICopy

@@ -12,6 +12,7 @@ using Android.Widget;
 using Android.App;
 using Android.OS;
 
+[assembly: Dependency(typeof(ProtectedData_Android))]
 namespace eRedbook.Droid
 {
     public class ProtectedData_Android : IProtectedData

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using eRedbook.Droid;
 
+[assembly: Dependency(typeof(WebRequest_Android))]
 namespace eRedbook.Droid
 {
     public partial class WebRequest_Android: IWebRequest{

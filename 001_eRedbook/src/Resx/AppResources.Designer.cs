@@ -1,4 +1,4 @@
-namespace eRedbook.Resx {
+namespace eRedbook {
     using System;
     using System.Reflection;
     
