@@ -89,7 +89,7 @@ namespace Xamarin.Forms
 
         public Ticker CreateTicker() => new AndroidTicker();
 
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        public Assembly[] GetAssemblies() => System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(GetType().Assembly).Assemblies.ToArray();
 
         public string GetHash(string input) => GetMD5Hash(input);
 
