@@ -137,7 +137,10 @@ namespace Xamarin.Forms
     /// <summary>The animation clock: ticks every 16 ms on the main thread while animations run.</summary>
     class AndroidTicker : Ticker
     {
-        Timer timer;
+        static Timer timer;
+
+        /// <summary>Whether an animation is running.</summary>
+        public static bool Running => timer != null;
 
         protected override void EnableTimer() => timer = new Timer(_ => MainLooper.Add(() => SendSignals()), null, 0, 16);
 

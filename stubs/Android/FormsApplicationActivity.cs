@@ -51,9 +51,9 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Runs the main thread's work, shows a newly pushed page and builds list rows until all is still.</summary>
         public void Settle()
         {
-            for (int round = 0; round < 100; round++)
+            for (int round = 0; round < 200; round++)
             {
-                bool busy = MainLooper.RunUntilQuiet(50);
+                bool busy = MainLooper.RunUntilQuiet(50) || AndroidTicker.Running;
                 busy |= ShowTopPage();
                 busy |= RealizeLists(shownPage);
                 if (!busy) return;

@@ -54,15 +54,15 @@ namespace eRedbook.Tests
                 p.SetStatic("eRedbook.Constants", "adsUrl", prefix + "ads.json");
                 p.SetStatic("Android.Net.ConnectivityManager", "NetworkOn", true);
             }).AcceptTerms();
-            listener.Stop();
             Assert.Contains("[5] row: Capacity", phone.Screen);
-            phone.Wait(5.5);
+            phone.Wait(6.5);
+            listener.Stop();
             Assert.Equal(served, File.ReadAllText(Path.Combine(phone.Home, "AdsJson.txt")));
             var title = BannerTitles(phone.Screen).Last();
             Assert.StartsWith("Served ad", title);
             phone.Tap("label: " + title);
             Assert.Contains("opened: http://127.0.0.1/" + (title.EndsWith("one") ? "one" : "two"), phone.Screen);
-            phone.Start().Wait(5.5);
+            phone.Start().Wait(6.5);
             var first = BannerTitles(phone.Screen).Last();
             var bundled = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "ads.json"));
             Assert.Contains("\"" + first + "\"", bundled);
