@@ -12,6 +12,15 @@ namespace eRedbook.Tests
     /// <summary>One test a job of the app, each on a new install, through the screens.</summary>
     public class JobTests
     {
+        /// <summary>Opens Capacity on 7" 26 lbs/ft casing (ID 6.276 in).</summary>
+        static void OpenCapacityOf7InchCasing(Phone phone)
+        {
+            phone.Tap("row: Capacity");
+            phone.Tap("button: Casing");
+            phone.Pick("OD", "7");
+            phone.Pick("Weight", "26");
+        }
+
         static string[] BannerTitles(string screen) => screen.Split('\n').Where(l => l.Contains("] label: ")).Select(l => l.Substring(l.IndexOf("label: ") + 7)).ToArray();
 
         [Fact]
@@ -124,10 +133,7 @@ namespace eRedbook.Tests
         public void Capacity_gives_the_internal_volume_of_the_picked_pipe()
         {
             var phone = new Phone().AcceptTerms();
-            phone.Tap("row: Capacity");
-            phone.Tap("button: Casing");
-            phone.Pick("OD", "7");
-            phone.Pick("Weight", "26");
+            OpenCapacityOf7InchCasing(phone);
             phone.Enter("label: Depth", "1000");
             phone.Tap("button: Get Results");
             Assert.Contains("row: bbl | 38.26", phone.Screen);
@@ -138,10 +144,7 @@ namespace eRedbook.Tests
         public void Results_copy_puts_the_results_on_the_clipboard_and_says_so()
         {
             var phone = new Phone().AcceptTerms();
-            phone.Tap("row: Capacity");
-            phone.Tap("button: Casing");
-            phone.Pick("OD", "7");
-            phone.Pick("Weight", "26");
+            OpenCapacityOf7InchCasing(phone);
             phone.Tap("button: Get Results");
             Assert.DoesNotContain("copied", phone.Screen);
             phone.Tap("button: Copy");
@@ -168,10 +171,7 @@ namespace eRedbook.Tests
         public void Units_button_converts_the_capacity_depth_and_its_results()
         {
             var phone = new Phone().AcceptTerms();
-            phone.Tap("row: Capacity");
-            phone.Tap("button: Casing");
-            phone.Pick("OD", "7");
-            phone.Pick("Weight", "26");
+            OpenCapacityOf7InchCasing(phone);
             phone.Enter("label: Depth", "1000");
             phone.Tap("button: UoM");
             phone.Pick("Depth", "m");
@@ -208,10 +208,7 @@ namespace eRedbook.Tests
             phone.Tap("label: Configure Results");
             phone.Run("tap " + (phone.Number("label: bbl") + 1));
             phone.Start();
-            phone.Tap("row: Capacity");
-            phone.Tap("button: Casing");
-            phone.Pick("OD", "7");
-            phone.Pick("Weight", "26");
+            OpenCapacityOf7InchCasing(phone);
             phone.Tap("button: Get Results");
             Assert.DoesNotContain("row: bbl |", phone.Screen);
             Assert.Contains("row: ft³ |", phone.Screen);

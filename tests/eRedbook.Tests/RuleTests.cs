@@ -9,12 +9,14 @@ namespace eRedbook.Tests
     public class RuleTests
     {
         [Fact]
-        public void Capacity_volume_of_a_bore_over_a_depth()
+        public void Capacity_volume_of_a_bore_given_in_metric_units()
         {
-            var volumes = Calculations.GetCapacityValumes(6.276, "in", 1000, "ft");
+            var volumes = Calculations.GetCapacityValumes(159.4104, "mm", 304.8, "m");
             Assert.Equal(38.26, volumes["bbl"]);
-            Assert.Equal(1607.03, volumes["gal"]);
-            Assert.Equal(26.1351, volumes["ftbbl"]);
+            Assert.Equal(6.08, volumes["m3"]);
+            Assert.Equal(6083.28, volumes["liter"]);
+            Assert.Equal(0.1255, volumes["bblpm"]);
+            Assert.Equal(19.9583, volumes["lpm"]);
         }
 
         [Fact]
