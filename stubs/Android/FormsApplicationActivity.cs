@@ -135,26 +135,27 @@ namespace Xamarin.Forms.Platform.Android
         {
             Settle();
             items.Clear();
-            var text = new StringBuilder();
             if (closed) return "(the app is closed)\n";
-            text.AppendLine("== " + shownPage.GetType().Name + " ==");
-            Collect(shownPage, null, -1);
+            Collect(shownPage, null);
+            var text = new StringBuilder("== " + shownPage.GetType().Name + " ==\n");
+            for (int i = 0; i < items.Count; i++) text.AppendLine("[" + (i + 1) + "] " + items[i].Line);
             var dialog = Dialog.Open.LastOrDefault();
             if (dialog != null)
             {
-                items.Add(new Item { Line = "-- dialog" + (string.IsNullOrEmpty(dialog.Title) ? "" : ": " + dialog.Title) + " --\n" + dialog.Message });
-                for (int i = 0; i < dialog.Buttons.Count; i++) items.Add(new Item { Line = "button: " + dialog.Buttons[i].Key, Dialog = dialog, Button = i });
+                text.AppendLine("-- dialog" + (string.IsNullOrEmpty(dialog.Title) ? "" : ": " + dialog.Title) + " --");
+                text.AppendLine(dialog.Message);
+                for (int i = 0; i < dialog.Buttons.Count; i++)
+                {
+                    items.Add(new Item { Dialog = dialog, Button = i });
+                    text.AppendLine("[" + items.Count + "] button: " + dialog.Buttons[i].Key);
+                }
             }
-            int number = 0;
-            foreach (var item in items)
-                text.AppendLine(item.Element == null && item.Dialog == null ? item.Line : "[" + ++number + "] " + item.Line);
             foreach (var address in OpenedAddresses) text.AppendLine("opened: " + address);
             OpenedAddresses.Clear();
-            items.RemoveAll(i => i.Element == null && i.Dialog == null);
             return text.ToString();
         }
 
-        void Collect(Element element, ListView list, int row)
+        void Collect(Element element, ListView list)
         {
             if (!Shown(element)) return;
             switch (element)
@@ -181,11 +182,11 @@ namespace Xamarin.Forms.Platform.Android
                     {
                         var texts = Descendants(cells[i]).Where(e => Shown(e) && VisibleChain(e, cells[i])).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t));
                         items.Add(new Item { Line = "row: " + string.Join(" | ", texts), Element = cells[i], List = listView, Row = i });
-                        Collect(cells[i], listView, i);
+                        Collect(cells[i], listView);
                     }
                     return;
             }
-            foreach (var child in Children(element).ToList()) Collect(child, list, row);
+            foreach (var child in Children(element).ToList()) Collect(child, list);
         }
 
         static bool VisibleChain(Element element, Element top)
