@@ -189,6 +189,10 @@ namespace eRedbook.Tests
             var phone = new Phone().AcceptTerms();
             phone.Tap("button: settings.png");
             Assert.Contains("label: Version\n[13] label: 1.0", phone.Screen);
+            Assert.Contains("[3] label: This application gives reference figures", phone.Tap("label: Terms and Conditions"));
+            phone.Run("back");
+            Assert.Contains("[3] label: eRedbook is a pocket reference", phone.Tap("label: About"));
+            phone.Run("back");
             phone.Pick("Unit of Measure", "Metric");
             phone.Tap("switch: on");
             phone.Start();
