@@ -49,19 +49,6 @@ namespace Xamarin.Forms
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Environment.CurrentManagedThreadId == ThreadId) d(state);
-            else
-            {
-                using (var done = new ManualResetEventSlim())
-                {
-                    queue.Add(() => { d(state); done.Set(); });
-                    done.Wait();
-                }
-            }
-        }
-
         internal static void Add(Action action) => queue.Add(action);
 
         /// <summary>Runs queued work until nothing new arrives for quietMs; returns whether any ran.</summary>
