@@ -246,25 +246,24 @@ namespace Xamarin.Forms.Platform.Android
                 case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return null;
                 case Picker picker: return ItemsOf(item);
             }
-            for (var e = item.Element; e != null && !(e is Page); e = e.Parent)
+            if (item.Element is ViewCell cell)
             {
-                if (e is ViewCell && item.List != null) break;
-                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                {
-                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
-                    return null;
-                }
-            }
-            if (item.List != null && item.Element is ViewCell cell)
-            {
-                if (cell.View != null && cell.View.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                {
-                    foreach (var tap in cell.View.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(cell.View);
-                }
-                else item.List.NotifyRowTapped(item.Row, cell);
+                if (cell.View == null || !SendTaps(cell.View)) item.List.NotifyRowTapped(item.Row, cell);
                 return null;
             }
+            for (var e = item.Element; e != null && !(e is Page); e = e.Parent)
+            {
+                if (e is View view && SendTaps(view)) return null;
+            }
             return "nothing to tap there";
+        }
+
+        /// <summary>Sends a tap to each tap recognizer of the view; false when it has none.</summary>
+        static bool SendTaps(View view)
+        {
+            var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+            foreach (var tap in taps) tap.SendTapped(view);
+            return taps.Count > 0;
         }
 
         static string ItemsOf(Item item) =>
