@@ -10,8 +10,8 @@ namespace eRedbook.Droid
     public class Alert_Droid : IAlert
     {
         /// <summary>
-        /// Common.isAlertVisible tracks whether a dialog is showing; it is cleared only when the
-        /// positive button is tapped.
+        /// Common.isAlertVisible tracks whether a dialog is showing; it is cleared when the dialog
+        /// is dismissed, by its button, the back key or a tap outside it.
         /// </summary>
         public void ShowAlert(string message, string buttonText)
         {
@@ -24,6 +24,7 @@ namespace eRedbook.Droid
                 Common.isAlertVisible = false;
             });
             Dialog dialog = builder.Create();
+            dialog.DismissEvent += (sender, args) => Common.isAlertVisible = false;
             dialog.Show();
             Common.isAlertVisible = true;
         }

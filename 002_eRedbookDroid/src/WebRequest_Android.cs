@@ -68,7 +68,7 @@ namespace eRedbook.Droid
             {
                 // A malformed or empty payload leaves the empty template built above rather than
                 // throwing.
-                rest_res = JsonConvert.DeserializeObject<AdsJsonTemplate>(res);
+                rest_res = JsonConvert.DeserializeObject<AdsJsonTemplate>(res) ?? rest_res;
             }
             catch (Exception)
             {

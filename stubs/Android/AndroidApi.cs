@@ -223,15 +223,20 @@ namespace Android.App
         {
             Open.Remove(this);
             Buttons[button].Value?.Invoke();
+            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Run when the Android back button closes the dialog; an AlertDialog runs nothing then.</summary>
         public Action Cancelled;
 
+        /// <summary>Raised whenever the dialog closes, by a button or by the back button.</summary>
+        public event EventHandler DismissEvent;
+
         public void Cancel()
         {
             Open.Remove(this);
             Cancelled?.Invoke();
+            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         internal static Dialog Create(string title, string message, IEnumerable<KeyValuePair<string, Action>> buttons)
