@@ -353,7 +353,7 @@ namespace eRedbook
             pickerRows[ 3 ].EnablePicker();
             pickerRows[ 3 ].LoadPickerData( gradePickerValues, false, false);
             // When the list there has only one entry, the grade step runs straight away.
-            if ( outerCasingGradePickerValues.Count == 1 ) {
+            if ( gradePickerValues.Count == 1 ) {
                 PopulateGradePicker();
             }
             InitializeValues();

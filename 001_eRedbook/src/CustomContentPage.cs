@@ -39,10 +39,10 @@ namespace eRedbook
 		//Custom Tab
 		public FavouriteObject selectedFavorite;
 		public bool tookFromFavourites = false;
-		public static Button btnCasing ;
-		public static Button btnTubing ;
-		public static Button btnDp ;
-		public static Button btnCt ;
+		public Button btnCasing ;
+		public Button btnTubing ;
+		public Button btnDp ;
+		public Button btnCt ;
 		public AbsoluteLayout customTab;
 
 		//Selection Buttons

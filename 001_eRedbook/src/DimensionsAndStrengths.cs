@@ -303,7 +303,7 @@ namespace eRedbook
 
 			// When only one grade option exists, grade narrowing runs right away without waiting
 			// for the user.
-			if (outerCasingGradePickerValues.Count == 1) {
+			if (gradePickerValues.Count == 1) {
 				PopulateGradePicker ();
 			}
 			// Values are read again because the grade step above may have changed the selections.

@@ -214,11 +214,9 @@ namespace eRedbook
                             if (bannerIndex < Common.adTemplate.ads.Length)
                             {
                                 var url = Common.adTemplate.ads[bannerIndex].url;
-                                if (url != null)
+                                // A malformed or relative url opens nothing.
+                                if (url != null && Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
                                 {
-                                    // new Uri throws on a malformed or relative url; there is no
-                                    // catch here.
-                                    var uri = new Uri(Common.adTemplate.ads[bannerIndex].url);
                                     Device.OpenUri(uri);
                                 }
                             }
@@ -297,7 +295,10 @@ namespace eRedbook
         {
             base.OnAppearing();
 
-            StartBannerTimer();
+            // The constructor has already started the timer on the first appearance; it is
+            // restarted here after OnDisappearing stopped it.
+            if (bannerTimer == null)
+                StartBannerTimer();
             // On Android the custom navigation bar is added on first appearance, not in the
             // constructor. The flag makes sure it is inserted and its handlers are attached only
             // once across repeated appearances.

@@ -88,7 +88,7 @@ namespace eRedbook
 				}
 				catch
 				{
-					DisplayAlert("", AppResources.Whole_Number, "OK");
+					DisplayAlert("", AppResources.Please_provide_valid_number, "OK");
 					return;
 				}
 

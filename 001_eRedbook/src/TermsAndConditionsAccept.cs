@@ -65,6 +65,7 @@ namespace eRedbook
 
             Assembly assembly = typeof(TermsAndConditionsAccept).GetTypeInfo().Assembly;
             System.IO.Stream stream = assembly.GetManifestResourceStream("eRedbook.Templates.TermsAndConditionsText.txt");
+            stream?.Dispose();
 
             // The alert shows this resource string, not text read from the embedded stream.
             AlertText = AppResources.Terms_iOS;

@@ -8,12 +8,6 @@ namespace eRedbook
     /// </summary>
     public class UnitConversions
     {
-        /// <summary>
-        /// Shared static state changed on every call, so concurrent calls of different unit types
-        /// can read the wrong table.
-        /// </summary>
-        static Dictionary<string, double> selectedConversionDictionary = new Dictionary<string, double>();
-
 		public static Dictionary<string, double> lengthConversionDictionary;
 		public static Dictionary<string, double> areaConversionDictionary;
 		public static Dictionary<string, double> volumeConversionDictionary;
@@ -224,13 +218,13 @@ namespace eRedbook
 
         /// <summary>
         /// Looks both units up in one table chosen by unitType; an unknown name throws
-        /// KeyNotFoundException. An unlisted unitType reuses whichever table the previous call
-        /// selected. Example: 2 ft to in is 2*0.3048/0.0254 = 24.
+        /// KeyNotFoundException. Example: 2 ft to in is 2*0.3048/0.0254 = 24.
         /// </summary>
         public static double ConvertUnit(Enums.unitType unitType, double sourceValue, string sourceUnit, string destUnit)
         {
             double result = 0;
             double value = 0;
+            Dictionary<string, double> selectedConversionDictionary = null;
             switch (unitType)
             {
 				case Enums.unitType.Length:
@@ -275,7 +269,7 @@ namespace eRedbook
         };
 
         /// <summary>
-        /// Units not listed, including "ft", come back unchanged. lbs/ft to kg/m uses
+        /// Units not listed come back unchanged. lbs/ft to kg/m uses
         /// 0.45359237/0.3048, about 1.488 per lb/ft.
         /// </summary>
         public static double ConvertToMetric(double num, string unitInEnglish)
@@ -283,6 +277,8 @@ namespace eRedbook
             double retVal = num;
             if (unitInEnglish == "in")
                 retVal = ConvertUnit(Enums.unitType.Length, num, "in", "mm");
+            else if (unitInEnglish == "ft")
+                retVal = ConvertUnit(Enums.unitType.Length, num, "ft", "m");
             else if (unitInEnglish == "lbs/ft")
                 retVal = num * (ConvertUnit(Enums.unitType.Mass, 1, "lbs", "kg") / ConvertUnit(Enums.unitType.Length, 1, "ft", "meter"));
             else if (unitInEnglish == "psi")

@@ -43,7 +43,7 @@ namespace eRedbook.Tests
         [Fact]
         public void Home_banner_shows_fetched_ads_online_and_bundled_ads_offline()
         {
-            const string served = "{\"baseUrl\":\"http://127.0.0.1/\",\"ads\":[{\"title\":\"Served ad one\",\"url\":\"http://127.0.0.1/one\"},{\"title\":\"Served ad two\",\"url\":\"http://127.0.0.1/two\"}]}";
+            const string served = "{\"baseUrl\":\"http://127.0.0.1/\",\"ads\":[{\"title\":\"Served ad one\",\"url\":\"http://127.0.0.1/one\"},{\"title\":\"Served ad two\",\"url\":\"two\"}]}";
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
             var prefix = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
@@ -67,10 +67,15 @@ namespace eRedbook.Tests
             phone.Wait(6.5);
             listener.Stop();
             Assert.Equal(served, File.ReadAllText(Path.Combine(phone.Home, "AdsJson.txt")));
-            var title = BannerTitles(phone.Screen).Last();
-            Assert.StartsWith("Served ad", title);
-            phone.Tap("label: " + title);
-            Assert.Contains("opened: http://127.0.0.1/" + (title.EndsWith("one") ? "one" : "two"), phone.Screen);
+            foreach (var seconds in new[] { 0, 5 })
+            {
+                var title = BannerTitles(phone.Wait(seconds)).Last();
+                Assert.StartsWith("Served ad", title);
+                var screen = phone.Tap("label: " + title);
+                // Ad two's relative address opens nothing.
+                if (title.EndsWith("one")) Assert.Contains("opened: http://127.0.0.1/one", screen);
+                else Assert.DoesNotContain("opened:", screen);
+            }
             phone.Start().Wait(6.5);
             var first = BannerTitles(phone.Screen).Last();
             var bundled = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "ads.json"));
@@ -202,6 +207,9 @@ namespace eRedbook.Tests
             Assert.Contains("(items: 114.3 ; 139.7 ; 177.8 ; 193.675 ; 244.475)", items);
             phone.Pick("OD", "193.675");
             Assert.Contains("The selected part is not an API part.", phone.Screen);
+            phone.Run("back");
+            phone.Pick("OD", "177.8");
+            Assert.Contains("The selected part is not an API part.", phone.Pick("OD", "193.675"));
         }
 
         [Fact]

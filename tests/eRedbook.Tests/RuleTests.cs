@@ -35,7 +35,9 @@ namespace eRedbook.Tests
             Assert.Equal(177.8, UnitConversions.ConvertToMetric(7, "in"), 9);
             Assert.Equal(38.692, UnitConversions.ConvertToMetric(26, "lbs/ft"), 3);
             Assert.Equal(6894.7572, UnitConversions.ConvertToMetric(1000, "psi"), 4);
-            Assert.Equal(1000, UnitConversions.ConvertToMetric(1000, "ft"));
+            Assert.Equal(304.8, UnitConversions.ConvertToMetric(1000, "ft"), 9);
+            System.Threading.Tasks.Parallel.For(0, 100000, i => Assert.Equal(i % 2 == 0 ? 304.8 : 6894.7572,
+                i % 2 == 0 ? UnitConversions.ConvertUnit(Enums.unitType.Length, 1000, "ft", "m") : UnitConversions.ConvertToMetric(1000, "psi"), 4));
         }
 
         [Fact]
@@ -81,7 +83,7 @@ namespace eRedbook.Tests
 
         [Theory]
         [InlineData("row: Depth", "", null)]
-        [InlineData("row: Depth", "abc", "Please enter a whole number.")]
+        [InlineData("row: Depth", "abc", "Please provide a valid number.")]
         [InlineData("row: Number of Strings", "2.5", "Please enter a whole number.")]
         [InlineData("row: Number of Strings", "4", "Number of Strings must be between 1 and 3.")]
         public void Entry_checks_refuse_bad_input_with_its_message(string field, string value, string message)
