@@ -1304,7 +1304,7 @@ namespace eRedbook
         private void CheckForItemsAvailability(Picker picker, ListView listView = null, View odRow = null)
         {
             TapGestureRecognizer tgr = new TapGestureRecognizer();
-            tgr.Tapped += (param0, param1) =>
+            tgr.Tapped += (sender, e) =>
             {
                 DisplayAlert(AppResources.No_Items, AppResources.No_Parts, AppResources.OK);
             };

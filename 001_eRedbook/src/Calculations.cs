@@ -58,27 +58,22 @@ namespace eRedbook
 		{
 			Dictionary<string, double> result = new Dictionary<string, double>();
 			
-			double temp1 = 0.0;
-			double temp2 = 0.0;
+			double capacity = 0.0;
+			double reverseCapacity = 0.0;
 
 			/////////////////////////////////////
 			//  conversion coefficients used   //
 			/////////////////////////////////////
 
 			//Distance
-			double convertNMtoMeter = UnitConversions.ConvertUnit(Enums.unitType.Length, 1.0, "inch", "meter");
-			double convertNMtoCM = UnitConversions.ConvertUnit(Enums.unitType.Length, 1.0, "inch", "centimeter");
 			double convertFttoMeter = UnitConversions.ConvertUnit(Enums.unitType.Length, 1.0, "feet", "meter");
 
 			//Volume
-			double convertGAltoLiter = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "gallon", "liter");
-			double convertCubicFeetToCubicMeter = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic feet", "cubic meter");
 			double convertCubicInchToCubicMeter = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic inch", "cubic meter");
 			double convertCubicInchtoGallons = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic inch", "gallon");
 			double convertCubicInchtoBarrels = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic inch", "barrel");
 			double convertCubicInchtoCubicFeets = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic inch", "cubic feet");
 			double convertCubicInchtoLiter = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "cubic inch", "liter");
-            double convertGaltoBarrels = UnitConversions.ConvertUnit(Enums.unitType.Volume, 1.0, "gallon", "barrel");
 
 
 			////////////////////
@@ -86,102 +81,102 @@ namespace eRedbook
 			////////////////////
 
 			// * * * * * galft * * * * *
-			temp1 = baseVolume_in3 * convertCubicInchtoGallons;
+			capacity = baseVolume_in3 * convertCubicInchtoGallons;
 			// Reverse factors stay 0 when capacity is at or below 0.0001, which avoids dividing by
 			// zero for an empty annulus.
-			if (temp1 > 0.0001)
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
             }
 			//galft is "gallon per feet"
-			result["galft"] = Math.Round(temp1, 4);
+			result["galft"] = Math.Round(capacity, 4);
 			//ftgal reverse of galft
-			result["ftgal"] = Math.Round(temp2, 4);
+			result["ftgal"] = Math.Round(reverseCapacity, 4);
 
 			// * * * * * gal * * * * *
-			result["gal"] = Math.Round(temp1 * length_ft, 2);
+			result["gal"] = Math.Round(capacity * length_ft, 2);
 
 			// * * * * * liter * * * * *
-			result["liter"] = Math.Round(UnitConversions.ConvertUnit(Enums.unitType.Volume, temp1 * length_ft, "gal", "liter"), 2);
+			result["liter"] = Math.Round(UnitConversions.ConvertUnit(Enums.unitType.Volume, capacity * length_ft, "gal", "liter"), 2);
 
 			// * * * * * m3 * * * * *
-			result["m3"] = Math.Round(UnitConversions.ConvertUnit(Enums.unitType.Volume, temp1 * length_ft, "gal", "m3"), 2);
+			result["m3"] = Math.Round(UnitConversions.ConvertUnit(Enums.unitType.Volume, capacity * length_ft, "gal", "m3"), 2);
 
 			// * * * * * bblft * * * * *
-			temp1 = baseVolume_in3 * convertCubicInchtoBarrels;
-			temp2 = 0.0;
-			if (temp1 > 0.0001)
+			capacity = baseVolume_in3 * convertCubicInchtoBarrels;
+			reverseCapacity = 0.0;
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
 			}
 			//bblft is "barrel per feet"
-			result["bblft"] = Math.Round(temp1, 4);
+			result["bblft"] = Math.Round(capacity, 4);
 
 			// * * * * * bbl * * * * *
-			result["bbl"] = Math.Round(temp1 * length_ft, 2);
+			result["bbl"] = Math.Round(capacity * length_ft, 2);
 
 			// * * * * * ftbbl * * * * *
 			//ftbbl reverse of bblft
-			result["ftbbl"] = Math.Round(temp2, 4);
+			result["ftbbl"] = Math.Round(reverseCapacity, 4);
 
 			// * * * * * ft3ft * * * * *
-			temp1 = baseVolume_in3 * convertCubicInchtoCubicFeets;
-			temp2 = 0.0;
-			if (temp1 > 0.0001)
+			capacity = baseVolume_in3 * convertCubicInchtoCubicFeets;
+			reverseCapacity = 0.0;
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
 			}
 			//ft3ft is "cubic feet per feet"
-			result["ft3ft"] = Math.Round(temp1, 4);
+			result["ft3ft"] = Math.Round(capacity, 4);
 
 			// * * * * * ft3 * * * * *
-			result["ft3"] = Math.Round(temp1 * length_ft, 2);
+			result["ft3"] = Math.Round(capacity * length_ft, 2);
 
 			// * * * * * ftft3 * * * * *
 			//ftft3 reverse of ft3ft
-			result["ftft3"] = Math.Round(temp2, 4);
+			result["ftft3"] = Math.Round(reverseCapacity, 4);
 
 			// * * * * * lpm * * * * *
-			temp1 = (baseVolume_in3 * convertCubicInchtoLiter) / convertFttoMeter;
-			temp2 = 0.0;
-			if (temp1 > 0.0001)
+			capacity = (baseVolume_in3 * convertCubicInchtoLiter) / convertFttoMeter;
+			reverseCapacity = 0.0;
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
 			}
 			//lpm is "liter per meter"
-			result["lpm"] = Math.Round(temp1, 4);
+			result["lpm"] = Math.Round(capacity, 4);
 
 			// * * * * * mpl * * * * *
 			//mpl reverse of lpm
-			result["mpl"] = Math.Round(temp2, 4);
+			result["mpl"] = Math.Round(reverseCapacity, 4);
 
 			// * * * * * bblpm * * * * *
-			temp1 = (baseVolume_in3 * convertCubicInchtoBarrels) / convertFttoMeter;
-			temp2 = 0.0;
-			if (temp1 > 0.0001)
+			capacity = (baseVolume_in3 * convertCubicInchtoBarrels) / convertFttoMeter;
+			reverseCapacity = 0.0;
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
 			}
 			//bbpm is "barrel per meter"
-			result["bblpm"] = Math.Round(temp1, 4);
+			result["bblpm"] = Math.Round(capacity, 4);
 
 			// * * * * * mpbbl * * * * *
 			//mpbbl reverse of bbpm
-			result["mpbbl"] = Math.Round(temp2, 4);
+			result["mpbbl"] = Math.Round(reverseCapacity, 4);
 
 			// * * * * * m3pm * * * * *
-			temp1 = (baseVolume_in3 * convertCubicInchToCubicMeter) / convertFttoMeter;
-			temp2 = 0.0;
-			if (temp1 > 0.0001)
+			capacity = (baseVolume_in3 * convertCubicInchToCubicMeter) / convertFttoMeter;
+			reverseCapacity = 0.0;
+			if (capacity > 0.0001)
 			{
-				temp2 = 1.0 / temp1;
+				reverseCapacity = 1.0 / capacity;
 			}
 			//m3pm is "m3 per meter"
-			result["m3pm"] = Math.Round(temp1, 4);
+			result["m3pm"] = Math.Round(capacity, 4);
 
 			// * * * * * mpm3 * * * * *
 			//mpm3 reverse of m3pm
-			result["mpm3"] = Math.Round(temp2, 4);
+			result["mpm3"] = Math.Round(reverseCapacity, 4);
 
 			return result;
 		}

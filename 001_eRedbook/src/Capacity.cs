@@ -248,9 +248,9 @@ namespace eRedbook
             {
                 if (HasIndexChangedOnPicker)
                 {
-                    bool b = eventArgs.IsFocused;
+                    bool isFocused = eventArgs.IsFocused;
                     Picker picker = sender as Picker;
-                    if (!b && picker != null)
+                    if (!isFocused && picker != null)
                     {
                         // Finds which row owns the picker; OD, index 0, is not handled here
                         // because PopulatePickers repopulates it straight away on every platform.

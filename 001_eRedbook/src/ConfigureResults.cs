@@ -142,21 +142,21 @@ namespace eRedbook
 			bblSwitch.IsToggled = Common.configureResultsList [0].isToggled;
 			// Updates the shared list first, then persists that same object, so other pages that
 			// read Common.configureResultsList see the change without reloading.
-			bblSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			bblSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[0].isToggled = bblSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[0 ]);
 			};
 
 			var ft3SwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ft3Label, ft3Switch, Color.White);
 			ft3Switch.IsToggled = Common.configureResultsList [1].isToggled;
-			ft3Switch.Toggled += (object param0, ToggledEventArgs param1) => {
+			ft3Switch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[1].isToggled = ft3Switch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[1 ]);
 			};
 
 			var galSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galLabel, galSwitch, Color.FromHex ("fafafa"));
 			galSwitch.IsToggled = Common.configureResultsList [2].isToggled;
-			galSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			galSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[2].isToggled = galSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[2 ]);
 			};
@@ -169,42 +169,42 @@ namespace eRedbook
 
 			var bblPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (bblPerFtLabel, bblPerFtSwitch, Color.FromHex ("fafafa"));
 			bblPerFtSwitch.IsToggled = Common.configureResultsList [3].isToggled;
-			bblPerFtSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			bblPerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[3].isToggled = bblPerFtSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[3 ]);
 			};
 
 			var ftPerBblSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ftPerBblLabel, ftPerBblSwitch, Color.White);
 			ftPerBblSwitch.IsToggled = Common.configureResultsList [4].isToggled;
-			ftPerBblSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			ftPerBblSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[4].isToggled = ftPerBblSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[4 ]);
 			};
 
 			var ft3PerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ft3PerFtLabel, ft3PerFtSwitch, Color.FromHex ("fafafa"));
 			ft3PerFtSwitch.IsToggled = Common.configureResultsList [5].isToggled;
-			ft3PerFtSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			ft3PerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[5].isToggled = ft3PerFtSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[5 ]);
 			};
 
 			var ftPerFt3SwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ftPerFt3Label, ftPerFt3Switch, Color.White);
 			ftPerFt3Switch.IsToggled = Common.configureResultsList [6].isToggled;
-			ftPerFt3Switch.Toggled += (object param0, ToggledEventArgs param1) => {
+			ftPerFt3Switch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[6].isToggled = ftPerFt3Switch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[6 ]);
 			};
 
 			var galPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galPerFtLabel, galPerFtSwitch, Color.FromHex ("fafafa"));
 			galPerFtSwitch.IsToggled = Common.configureResultsList [7].isToggled;
-			galPerFtSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			galPerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[7].isToggled = galPerFtSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[7 ]);
 			};
 
 			var ftPerGalSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ftPerGalLabel, ftPerGalSwitch, Color.White);
 			ftPerGalSwitch.IsToggled = Common.configureResultsList [8].isToggled;
-			ftPerGalSwitch.Toggled += (object param0, ToggledEventArgs param1) => {
+			ftPerGalSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[8].isToggled = ftPerGalSwitch.IsToggled;
 				SwitchButtonToggled(Common.configureResultsList[8 ]);
 			};

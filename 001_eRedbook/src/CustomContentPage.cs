@@ -90,7 +90,7 @@ namespace eRedbook
 			};
 			navBarLeftButton.Clicked += OnBackPressed;
 			navBarRightButton.Clicked +=  (sender, e) => Navigation.PushAsync(new UnitOfMeasure(unitOfMeasureObjects,uomCallBackDelegate));
-			odRowTouch.Tapped += (param0, param1) => DisplayAlert(AppResources.No_Items, AppResources.No_Parts, AppResources.OK);
+			odRowTouch.Tapped += (sender, e) => DisplayAlert(AppResources.No_Items, AppResources.No_Parts, AppResources.OK);
 			//Custom tab
 			btnCasing = TabsTemplate.CreateTabButton();
 			btnCasing.Text = AppResources.Casing;

@@ -93,7 +93,7 @@ namespace eRedbook
             };
             // All three stacks are always added, even an empty one for a missing button, so the
             // bar always has exactly three children at fixed indices.
-            var headerGrid = new AbsoluteLayout()
+            var navigationBar = new AbsoluteLayout()
             {
                 BackgroundColor = Color.FromHex("ce3b3a"),
                 VerticalOptions = LayoutOptions.Center,
@@ -105,8 +105,8 @@ namespace eRedbook
             // centred vertically.
             if (Device.OS == TargetPlatform.iOS)
             {
-                headerGrid.HeightRequest = 55;
-                headerGrid.MinimumHeightRequest = 55;
+                navigationBar.HeightRequest = 55;
+                navigationBar.MinimumHeightRequest = 55;
 
                 //Position
                 AbsoluteLayout.SetLayoutFlags(leftButtonStackLayout,
@@ -133,8 +133,8 @@ namespace eRedbook
             }
             else
             {
-                headerGrid.HeightRequest = 40;
-                headerGrid.MinimumHeightRequest = 40;
+                navigationBar.HeightRequest = 40;
+                navigationBar.MinimumHeightRequest = 40;
                 //Position
                 AbsoluteLayout.SetLayoutFlags(leftButtonStackLayout,
                                              AbsoluteLayoutFlags.YProportional
@@ -155,7 +155,7 @@ namespace eRedbook
                 AbsoluteLayout.SetLayoutBounds(rightButtonStackLayout,
                                               new Rectangle(1, .45, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
             }
-            return headerGrid;
+            return navigationBar;
         }
 
         public static void ChangeNavBarHeight(Page currentPage, AbsoluteLayout navBar, dynamic pageTitle)
@@ -163,7 +163,7 @@ namespace eRedbook
             // Children are read by index, so this relies on CreateNavigationBar adding them as
             // left, title, right. Reordering that Children list would move the wrong element here.
             var deviceOrientation = Common.CheckDeviceOrientation(currentPage);
-            var titleFlexLayoutItems = navBar.Children;
+            var navBarItems = navBar.Children;
             if (Device.OS == TargetPlatform.iOS)
             {
                 if (deviceOrientation == Enums.deviceOrientation.Portrait)
@@ -171,18 +171,18 @@ namespace eRedbook
                     navBar.HeightRequest = 55;
                     // The buttons sit 3 lower than the title in portrait and only 0.5 higher in
                     // landscape, while the title moves up by 5.
-                    titleFlexLayoutItems[0].TranslationY = 3;
-                    titleFlexLayoutItems[1].TranslationY = 0;
-                    titleFlexLayoutItems[2].TranslationY = 3;
+                    navBarItems[0].TranslationY = 3;
+                    navBarItems[1].TranslationY = 0;
+                    navBarItems[2].TranslationY = 3;
                 }
                 // Only phones in landscape get the shorter 40 bar. A tablet in landscape keeps the
                 // height it already had.
                 if (deviceOrientation == Enums.deviceOrientation.Landscape && Device.Idiom != TargetIdiom.Tablet)
                 {
                     navBar.HeightRequest = 40;
-                    titleFlexLayoutItems[0].TranslationY = -.5;
-                    titleFlexLayoutItems[1].TranslationY = -5;
-                    titleFlexLayoutItems[2].TranslationY = -.5;
+                    navBarItems[0].TranslationY = -.5;
+                    navBarItems[1].TranslationY = -5;
+                    navBarItems[2].TranslationY = -.5;
                 }
             }
             // Width is only limited for an exact Label; any other title view, including a Label
@@ -197,14 +197,14 @@ namespace eRedbook
                     // The title's stack is narrowed along with the label; otherwise the stack
                     // would keep its wider size. For example, a page 375 wide leaves the title
                     // 255, keeping 120 for the buttons.
-                    titleFlexLayoutItems[1].WidthRequest = currentPage.Width - 120;
+                    navBarItems[1].WidthRequest = currentPage.Width - 120;
                 }
                 else
                 {
                     // A request of -1 clears the size request, so the title goes back to its
                     // natural width once it fits again.
                     pageTitle.WidthRequest = -1;
-                    titleFlexLayoutItems[1].WidthRequest = -1;
+                    navBarItems[1].WidthRequest = -1;
                 }
             }
         }

@@ -40,9 +40,9 @@ namespace eRedbook
                 Source = "hblogo.png"
             };
 
-            var homeListViewItems = new List<HomeListView>
+            var homeListViewItems = new List<HomeListItem>
             {
-                new HomeListView
+                new HomeListItem
                 {
                     imagePath = "dns.png",
                     rowText = AppResources.Dimensions_and_Strengths,
@@ -50,7 +50,7 @@ namespace eRedbook
                     targetPageId = Enums.targetPageIds.DimensionsStrengths,
 
                 },
-                 new HomeListView
+                 new HomeListItem
                 {
                     imagePath = "inhole.png",
                     rowText = AppResources.Tub_Cas_Pipe_in_Hole,
@@ -58,7 +58,7 @@ namespace eRedbook
                     targetPageId = Enums.targetPageIds.TubInHole,
 
                 },
-                  new HomeListView
+                  new HomeListItem
                 {
                     imagePath = "incasing.png",
                     rowText = AppResources.Tub_Cas_Pipe_in_Casing,
@@ -66,7 +66,7 @@ namespace eRedbook
                     targetPageId = Enums.targetPageIds.TubInCasing,
 
                 },
-                 new HomeListView
+                 new HomeListItem
                 {
                     imagePath = "capacity.png",
                     rowText = AppResources.Capacity,
@@ -260,7 +260,7 @@ namespace eRedbook
                     // tool opens, so every tool starts from casing defaults.
                     Common.ClearSavedPickerValues();
                     // Get Selected Item
-                    var itemSelected = (HomeListView)e.SelectedItem;
+                    var itemSelected = (HomeListItem)e.SelectedItem;
                     Constants.selectedModule = itemSelected.targetPageId;
                     Constants.tubeType = "Casing";
                     // Redirect to target page
@@ -445,11 +445,11 @@ namespace eRedbook
     /// Row model for the home list; property names must match the binding paths used in the item
     /// template.
     /// </summary>
-    class HomeListView
+    class HomeListItem
     {
         public string imagePath { get; set; }
         public string rowText { get; set; }
         public Color rowColor { get; set; }
         public Enums.targetPageIds targetPageId { get; set; }
-    } // class HomeListView
+    } // class HomeListItem
 }

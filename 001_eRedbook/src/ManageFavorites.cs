@@ -98,10 +98,9 @@ namespace eRedbook
                 swipeLabel.Text = AppResources.Check_rows_to_delete;
             }
 
-            var _swipeLabelLayout = new StackLayout();
-            _swipeLabelLayout.VerticalOptions = LayoutOptions.EndAndExpand;
-            _swipeLabelLayout.Children.Add(swipeLabel);
-            swipeLabelLayout = _swipeLabelLayout;
+            swipeLabelLayout = new StackLayout();
+            swipeLabelLayout.VerticalOptions = LayoutOptions.EndAndExpand;
+            swipeLabelLayout.Children.Add(swipeLabel);
 
             deleteFavoritesButton = ButtonsTemplate.ContentWidthbutton();
             deleteFavoritesButton.Text = AppResources.Delete_Selected_Favorite;
@@ -216,12 +215,10 @@ namespace eRedbook
                 }
             };
 
-            var _scrollView = new ScrollView()
+            scrollView = new ScrollView()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-
-            scrollView = _scrollView;
 
             scrollView.Content = new StackLayout()
             {

@@ -84,7 +84,7 @@ namespace eRedbook
 				try
 				{
 					// This parse only checks the text; the value itself is parsed again below.
-					double d = double.Parse(newEntry.Text);
+					double.Parse(newEntry.Text);
 				}
 				catch
 				{

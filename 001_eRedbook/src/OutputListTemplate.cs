@@ -29,9 +29,9 @@ namespace eRedbook
 			};
 			labelValue.SetBinding(Label.TextProperty, "outputValue");
 
-			// Module 0 gets a 60/40 grid so values line up in a column; other modules use a
+			// Dimensions and Strengths gets a 60/40 grid so values line up in a column; other modules use a
 			// horizontal stack where widths follow the text.
-			if ((int)Constants.selectedModule == 0) {
+			if (Constants.selectedModule == Enums.targetPageIds.DimensionsStrengths) {
 				var grid = new Grid {
 					RowDefinitions = {
 						new RowDefinition{ Height=GridLength.Auto}

@@ -93,9 +93,7 @@ namespace eRedbook
 		/// </summary>
 		public void LoadPickerData(String data)
 		{
-			List<String> temp = new List<String>();
-			temp.Add(data);
-			LoadPickerData(temp);
+			LoadPickerData(new List<String> { data });
 		}
 
 		public void LoadPickerData(List<String> data, Boolean keepOldSelected = false, Boolean shouldEnablePicker = false)
@@ -215,15 +213,15 @@ namespace eRedbook
 			}
 			else
 			{
-				var temp = this.BindingContext as CustomPickerRowObject;
+				var rowObject = this.BindingContext as CustomPickerRowObject;
 
 				// A non-empty value needs BindingContext to be a CustomPickerRowObject, or this
 				// throws.
-				if (temp == null) { throw new Exception("Must set BindingContext to row item"); }
+				if (rowObject == null) { throw new Exception("Must set BindingContext to row item"); }
 
 				// Spaces are stripped from the unit, so "k g" shows as "kg". An empty unit shows
 				// the number alone.
-				var tempUOM = temp.uoM.Replace(" ", "");
+				var tempUOM = rowObject.uoM.Replace(" ", "");
 
 				value = Common.FormatNumber(value, "###,###,##0.###");
 
@@ -251,7 +249,7 @@ namespace eRedbook
 			this.UnitLabel = unitLabel;
 			this.Picker = picker;
 
-			var l = new StackLayout
+			var labelLayout = new StackLayout
 			{
 				Padding = Constants.pickerLeftLabelPadding,
 				VerticalOptions = LayoutOptions.Center,
@@ -262,7 +260,7 @@ namespace eRedbook
 					}
 			};
 
-            var r = new StackLayout
+            var arrowLayout = new StackLayout
             {
                 Padding = Constants.rightArrowPadding,
                 VerticalOptions = LayoutOptions.Center,
@@ -272,7 +270,7 @@ namespace eRedbook
 					}
             };
 
-            var u = new StackLayout
+            var unitLayout = new StackLayout
             {
                 Padding = Constants.rightLabelPadding,
 				VerticalOptions = LayoutOptions.Center,
@@ -285,12 +283,12 @@ namespace eRedbook
 			this.HorizontalOptions = LayoutOptions.FillAndExpand;
 			this.VerticalOptions = LayoutOptions.Center;
 			this.HeightRequest = 40;
-			this.Children.Add(l);
-			this.Children.Add(u);
+			this.Children.Add(labelLayout);
+			this.Children.Add(unitLayout);
 			// The arrow is added only on iOS, though its layout bounds are set on every platform.
 			if (Device.OS == TargetPlatform.iOS)
 			{
-				this.Children.Add(r);
+				this.Children.Add(arrowLayout);
 			}
 			if (picker != null)
 			{
@@ -298,18 +296,18 @@ namespace eRedbook
 			}
 
 			// The unit label is pinned to the right edge, a tenth of the way down.
-			AbsoluteLayout.SetLayoutFlags(u, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.YProportional);
-			AbsoluteLayout.SetLayoutBounds(u, new Rectangle(1.0, 0.1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
-			AbsoluteLayout.SetLayoutFlags(l, AbsoluteLayoutFlags.All);
-			AbsoluteLayout.SetLayoutBounds(l, new Rectangle(0, 0, 1, 1));
+			AbsoluteLayout.SetLayoutFlags(unitLayout, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.YProportional);
+			AbsoluteLayout.SetLayoutBounds(unitLayout, new Rectangle(1.0, 0.1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
+			AbsoluteLayout.SetLayoutFlags(labelLayout, AbsoluteLayoutFlags.All);
+			AbsoluteLayout.SetLayoutBounds(labelLayout, new Rectangle(0, 0, 1, 1));
 			// The picker covers the whole row and is added last, so it sits on top of the labels.
 			if (picker != null)
 			{
 				AbsoluteLayout.SetLayoutFlags(picker, AbsoluteLayoutFlags.All);
 				AbsoluteLayout.SetLayoutBounds(picker, new Rectangle(0, 0, 1, 1));
 			}
-			AbsoluteLayout.SetLayoutFlags(r, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.YProportional);
-			AbsoluteLayout.SetLayoutBounds(r, new Rectangle(1.0, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
+			AbsoluteLayout.SetLayoutFlags(arrowLayout, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.YProportional);
+			AbsoluteLayout.SetLayoutBounds(arrowLayout, new Rectangle(1.0, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 		}
 	}
 }

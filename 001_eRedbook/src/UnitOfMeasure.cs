@@ -57,12 +57,10 @@ namespace eRedbook
 
             BackgroundColor = Color.White;
 
-            IList<UnitOfMeasureObject> unitOfMeasureObjects = pageItems;
-
             // Alternates row background starting with the light grey, so rows 0, 2 are grey and
             // rows 1, 3 white.
             bool flip = true;
-            foreach (UnitOfMeasureObject uom in unitOfMeasureObjects)
+            foreach (UnitOfMeasureObject uom in pageItems)
             {
                 if (flip)
                 {
@@ -150,9 +148,8 @@ namespace eRedbook
             nonScrollListView.VerticalOptions = LayoutOptions.Start;
             nonScrollListView.ItemTemplate = dataTemplate;
 
-            ListView listView = nonScrollListView;
-            listView.SeparatorColor = Color.White;
-            listView.RowHeight = 40;
+            nonScrollListView.SeparatorColor = Color.White;
+            nonScrollListView.RowHeight = 40;
 
             ScrollView scrollView = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, Padding = Constants.contentBottomPadding, Content = new StackLayout { Spacing = 0, Children = { nonScrollListView } } };
             var combineAllStack = new StackLayout { Spacing = 0, Children = { navigationBar, scrollView } };
@@ -161,11 +158,11 @@ namespace eRedbook
 
             // Clears the selection straight away so tapping a row leaves no highlight; the null
             // check stops the reset from re-handling its own event.
-            listView.ItemSelected += (object sender, SelectedItemChangedEventArgs e) =>
+            nonScrollListView.ItemSelected += (object sender, SelectedItemChangedEventArgs e) =>
             {
                 if (e.SelectedItem != null)
                 {
-                    listView.SelectedItem = null;
+                    nonScrollListView.SelectedItem = null;
                 }
             };
         }
@@ -185,9 +182,8 @@ namespace eRedbook
             {
                 // save user prefered unit and unit scale to object
                 int selectedIndex = pickersInList[indexOfPicker].SelectedIndex;
-                var temp = selectedIndex;
                 // Any index other than 0 or 1 leaves the stored scale untouched.
-                switch (temp)
+                switch (selectedIndex)
                 {
                     case 0:
                         unitOfMeasureObjects[indexOfPicker].unitScale = "English";

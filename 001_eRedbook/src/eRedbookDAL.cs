@@ -48,9 +48,9 @@ namespace eRedbook
         public List<string> GetODpickerOptions(string tubeType, string unitPreference)
         {
 
-            List<string> oD_mmList = new List<string>();
+            List<string> nomDiaList = new List<string>();
             List<string> oDList = new List<string>();
-            List<string> oD_mmTempList = new List<string>();
+            List<string> nomDiaTempList = new List<string>();
             List<string> oDTempList = new List<string>();
             List<string> result = new List<string>();
 
@@ -68,33 +68,33 @@ namespace eRedbook
                 }
                 foreach (var item in data)
                 {
-                    // Despite its name, oD_mmList holds nom_dia, the English label. oDList holds
-                    // out_dia, which is the source for the metric values.
-                    oD_mmList.Add(item.nom_dia.ToString());
+                    // nomDiaList holds nom_dia, the English label. oDList holds out_dia, which is
+                    // the source for the metric values.
+                    nomDiaList.Add(item.nom_dia.ToString());
                     oDList.Add(item.out_dia.ToString());
                 }
 
-                oD_mmList.RemoveAll(item => item == "");
+                nomDiaList.RemoveAll(item => item == "");
                 oDList.RemoveAll(item => item == "");
 
                 // Distinct runs after the SQL sort, so the first occurrence keeps each value in
                 // its out_dia position.
-                oD_mmTempList = oD_mmList.Distinct().ToList();
+                nomDiaTempList = nomDiaList.Distinct().ToList();
                 oDTempList = oDList.Distinct().ToList();
 
                 // The outer and inner OD pickers get separate copies, so changing one list leaves
                 // the other untouched.
-                Common.odPickerValuesEnglish = oD_mmTempList.ToList();
-                Common.innerOdPickerValuesEnglish = oD_mmTempList.ToList();
+                Common.odPickerValuesEnglish = nomDiaTempList.ToList();
+                Common.innerOdPickerValuesEnglish = nomDiaTempList.ToList();
                 // At this point result holds out_dia strings, used only to build the metric list.
                 // The unit check below replaces it before the return.
                 result = oDTempList.ToList();
 
                 ////Conversion to Metric
                 oDTempList.Clear();
-                foreach (string oD_mm in result)
+                foreach (string outDia in result)
                 {
-                    string val = Convert.ToString(UnitConversions.ConvertToMetric(Convert.ToDouble(oD_mm), "in"));
+                    string val = Convert.ToString(UnitConversions.ConvertToMetric(Convert.ToDouble(outDia), "in"));
                     oDTempList.Add(val);
                 }
 
@@ -109,7 +109,7 @@ namespace eRedbook
 
             //UnitPreference to English or Metric
             if (unitPreference == "English")
-                result = oD_mmTempList;
+                result = nomDiaTempList;
             else
                 result = oDTempList;
 
@@ -169,13 +169,11 @@ namespace eRedbook
 
                 foreach (var item in linWTListOfDegree)
                 {
-                    Double linWt_double = (Double)item;
-                    weightList.Add(linWt_double.ToString());
+                    weightList.Add(item.ToString());
                 }
                 foreach (var item in innerDiaListOfDegree)
                 {
-                    Double innerDia_double = (Double)item;
-                    innerDiaList.Add(innerDia_double.ToString());
+                    innerDiaList.Add(item.ToString());
                 }
 
                 weightList.RemoveAll(item => item == "");
@@ -301,8 +299,7 @@ namespace eRedbook
 
                 foreach (var item in innerDiaListOfDegree)
                 {
-                    Double innerDia_double = (Double)item;
-                    innerDiaList.Add(innerDia_double.ToString());
+                    innerDiaList.Add(item.ToString());
                 }
 
                 innerDiaList.RemoveAll(item => item == "");
@@ -404,8 +401,7 @@ namespace eRedbook
 
                 foreach (var item in linWTListOfDegree)
                 {
-                    Double linWT_double = (Double)item;
-                    weightList.Add(linWT_double.ToString());
+                    weightList.Add(item.ToString());
                 }
 
                 weightList.RemoveAll(item => item == "");
@@ -505,13 +501,11 @@ namespace eRedbook
 
                 foreach (var item in linWTListOfDegree)
                 {
-                    Double linWt_double = (Double)item;
-                    weightList.Add(linWt_double.ToString());
+                    weightList.Add(item.ToString());
                 }
                 foreach (var item in innerDiaListOfDegree)
                 {
-                    Double innerDia_double = (Double)item;
-                    innerDiaList.Add(innerDia_double.ToString());
+                    innerDiaList.Add(item.ToString());
                 }
 
                 weightList.RemoveAll(item => item == "");
