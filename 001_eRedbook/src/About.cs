@@ -18,7 +18,7 @@ namespace eRedbook
 		bool isFirst;
 		public About ()
 		{
-			navBarLeftButton = new navigationBarLeftButton { Image="backButton.png" };
+			navBarLeftButton = new navigationBarLeftButton { Image=Constants.backButtonIcon };
 			pageTitle = new Label { Text = AppResources.About };
 			isFirst = true;
 
@@ -48,13 +48,13 @@ namespace eRedbook
 
 
 			var groupContent = AppResources.About_Quabetro;
-			var groupLabel = new Label { Text = groupContent, FontSize = 16 };
+			var groupLabel = new Label { Text = groupContent, FontSize = Constants.contentFontSize };
 
 			scrollView = new ScrollView {
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				Padding = Constants.contentPagePadding,
 				Content = new StackLayout {
-					Spacing = 0,
+					Spacing = Constants.zeroSpacing,
 					Children = {
 						groupLabel
 					}
@@ -62,7 +62,7 @@ namespace eRedbook
 			};
 
 			Content = new StackLayout {
-				Spacing = 0,
+				Spacing = Constants.zeroSpacing,
 				Children = {
 					navigationBar,
 					scrollView

@@ -66,7 +66,7 @@ namespace eRedbook
 
             this.navBarLeftButton = new navigationBarLeftButton
             {
-                Image = (FileImageSource)"backButton.png"
+                Image = Constants.backButtonIcon
             };
 
             this.pageTitle = new Label
@@ -134,7 +134,7 @@ namespace eRedbook
                     leftLabel = AppResources.OD,
                     rightLabel = AppResources.Select,
                     rightArrowOpacity = 1,
-                    rowColor = Color.FromHex("fafafa"),
+                    rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor),
                     isPickerVisible = true,
                     pickerList = odPickerValues,
                     pickerSelectedIndex = -1,
@@ -158,7 +158,7 @@ namespace eRedbook
                     leftLabel = AppResources.ID,
                     rightLabel ="",
                     rightArrowOpacity = 0,
-                    rowColor = Color.FromHex("fafafa"),
+                    rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor),
                     isPickerVisible = false,
                     pickerList = idPickerValues,
                     pickerSelectedIndex = -1,
@@ -281,7 +281,7 @@ namespace eRedbook
             };
 
             listView.SeparatorColor = Color.White;
-            listView.RowHeight = 40;
+            listView.RowHeight = Constants.pickerRowHeight;
             // Four rows of 40 plus 2 gives 162, which keeps the last row from being clipped in a
             // list that does not scroll.
             this.listView.HeightRequest = listView.RowHeight * pickerObject.Count + 2; // +2 height below last row
@@ -311,7 +311,7 @@ namespace eRedbook
                 Padding = Constants.contentBottomPadding, //without this, nothing was visible after the first listitem, cutting of the cell beyond the visible area
                 Content = new StackLayout
                 {
-                    Spacing = 0,
+                    Spacing = Constants.zeroSpacing,
                     Children = {
                         customTab,
                         listView,
@@ -326,7 +326,7 @@ namespace eRedbook
 
             this.Content = new StackLayout
             {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children = {
                     navigationBar,
                     scrollView
@@ -1190,7 +1190,7 @@ namespace eRedbook
                 pickersInList[index].SetValue(IsVisibleProperty, true);
                 pickersInList[index].IsEnabled = true;
                 rightArrows[index].Opacity = 1;
-                unitLabels[index].TextColor = Color.FromHex("0099FF");
+                unitLabels[index].TextColor = Color.FromHex(Constants.pickeritemBlueColor);
                 if (pickersInList[index].SelectedIndex == -1)
                 {
                     unitLabels[index].Text = AppResources.Select;
@@ -1218,7 +1218,7 @@ namespace eRedbook
         /// </summary>
         private void BtnCasing_Clicked(object sender, EventArgs e)
         {
-            Constants.tubeType = "Casing";
+            Constants.tubeType = Constants.Casing_TubeType;
             odPickerValues = applicationOptionsDAL.GetODpickerOptions(Constants.tubeType, globalUnitPreference);
             Common.HighlightButton(btnCasing, btnCasing, btnTubing, btnDp, btnCt);
             ResetSelections_Clicked(null, null);
@@ -1227,7 +1227,7 @@ namespace eRedbook
         }
         private void BtnTubing_Clicked(object sender, EventArgs e)
         {
-            Constants.tubeType = "Tubing";
+            Constants.tubeType = Constants.Tubing_TubeType;
             odPickerValues = applicationOptionsDAL.GetODpickerOptions(Constants.tubeType, globalUnitPreference);
             Common.HighlightButton(btnTubing, btnCasing, btnTubing, btnDp, btnCt);
             ResetSelections_Clicked(null, null);
@@ -1236,7 +1236,7 @@ namespace eRedbook
         }
         private void BtnCt_Clicked(object sender, EventArgs e)
         {
-            Constants.tubeType = "Coil Tubing";
+            Constants.tubeType = Constants.CT_TubeType;
             odPickerValues = applicationOptionsDAL.GetODpickerOptions(Constants.tubeType, globalUnitPreference);
             Common.HighlightButton(btnCt, btnCasing, btnTubing, btnDp, btnCt);
             ResetSelections_Clicked(null, null);
@@ -1245,7 +1245,7 @@ namespace eRedbook
         }
         private void BtnDp_Clicked(object sender, EventArgs e)
         {
-            Constants.tubeType = "Drill Pipe";
+            Constants.tubeType = Constants.DP_TubeType;
             odPickerValues = applicationOptionsDAL.GetODpickerOptions(Constants.tubeType, globalUnitPreference);
             Common.HighlightButton(btnDp, btnCasing, btnTubing, btnDp, btnCt);
             ResetSelections_Clicked(null, null);
@@ -1356,16 +1356,16 @@ namespace eRedbook
         {
             switch (tubeType)
             {
-                case "Casing":
+                case Constants.Casing_TubeType:
                     BtnCasing_Clicked(null, null);
                     break;
-                case "Tubing":
+                case Constants.Tubing_TubeType:
                     BtnTubing_Clicked(null, null);
                     break;
-                case "Drill Pipe":
+                case Constants.DP_TubeType:
                     BtnDp_Clicked(null, null);
                     break;
-                case "Coil Tubing":
+                case Constants.CT_TubeType:
                     BtnCt_Clicked(null, null);
                     break;
                 default: break;

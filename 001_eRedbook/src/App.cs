@@ -35,7 +35,7 @@ namespace eRedbook
 			}
 
 			// App color scheme definition
-			navPage.BarBackgroundColor = Color.FromHex("ce3b3a");
+			navPage.BarBackgroundColor = Color.FromHex(Constants.headerColor);
 			navPage.BarTextColor = Color.White;
 
 			MainPage = navPage;

@@ -13,7 +13,7 @@ namespace eRedbook
     {
         Button navBarLeftButton = new navigationBarLeftButton
         {
-            Image = "backButton.png"
+            Image = Constants.backButtonIcon
         };
 
         Label pageTitle = new Label
@@ -24,7 +24,7 @@ namespace eRedbook
         //Unit of measure
         Label unitOfMeasureLabel = new Label();
         Picker unitPicker = CustomPickerRowTemplate.CreateCustomPicker();
-        List<string> unitPickerItems = new List<string>{"English", "Metric"};
+        List<string> unitPickerItems = new List<string>{Constants.englishUnit, Constants.metricUnit};
         /// <summary>
         /// Index 5 is never filled on this page; only slots 0 to 4 get arrows.
         /// </summary>
@@ -108,7 +108,7 @@ namespace eRedbook
             string UnitProperty = Common.GetUnitOfPreferenceFromApplicationproperties();
             // Any stored value other than "English" selects Metric, index 1, including an empty or
             // unknown value.
-            if (UnitProperty == "English")
+            if (UnitProperty == Constants.englishUnit)
             {
                 unitPicker.SelectedIndex = 0;
             }
@@ -134,10 +134,10 @@ namespace eRedbook
            
             unitOfMeasurementRightLabel.IsVisible = true;
             rightArrows[0] = CustomPickerRowTemplate.CreateRightArrow();
-            rightArrows[0].Source = "disclosureArrow.png";
+            rightArrows[0].Source = Constants.rightArrow;
             rightArrows[0].Opacity = 1;
             AbsoluteLayout unitOfMeasureRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout(unitOfMeasureLabel, rightArrows[0], unitOfMeasurementRightLabel, unitPicker);
-            unitOfMeasureRow.BackgroundColor = Color.FromHex("fafafa");
+            unitOfMeasureRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
 
 
 
@@ -146,7 +146,7 @@ namespace eRedbook
             configureResultsLabel.Text = AppResources.Configure_Results;
             StackLayout leftConfigureResultsLabel = LabelWithArrowTemplate.CreateLeftLabelLayout(configureResultsLabel);
             rightArrows[1] = LabelWithArrowTemplate.CreateRightArrow();
-            rightArrows[1].Source = "disclosureArrow.png";
+            rightArrows[1].Source = Constants.rightArrow;
             AbsoluteLayout configureResultsRow = LabelWithArrowTemplate.CreateLeftLabelWithRightArrow(leftConfigureResultsLabel, rightArrows[1]);
             configureResultsRow.BackgroundColor = Color.White;
 
@@ -163,7 +163,7 @@ namespace eRedbook
 
             //setup the show only API section
 
-            StackLayout showOnlyAPIRow = SwitchCellTemplate.CreateSwitchCellLayout(showOnlyAPILabel, showOnlyAPISwitch, Color.FromHex("fafafa"));
+            StackLayout showOnlyAPIRow = SwitchCellTemplate.CreateSwitchCellLayout(showOnlyAPILabel, showOnlyAPISwitch, Color.FromHex(Constants.pickerRowGreyBackgroundColor));
             // The switch is set before its Toggled handler is attached, so showing the stored flag
             // doesn't trigger a save.
             showOnlyAPISwitch.IsToggled = Constants.showOnlyAPIFlag;
@@ -177,7 +177,7 @@ namespace eRedbook
             manageFavouritesLabel.Text = AppResources.Manage_Favorites;
             StackLayout leftmanageFavouritesLabel = LabelWithArrowTemplate.CreateLeftLabelLayout(manageFavouritesLabel);
             rightArrows[2] = LabelWithArrowTemplate.CreateRightArrow();
-            rightArrows[2].Source = "disclosureArrow.png";
+            rightArrows[2].Source = Constants.rightArrow;
             AbsoluteLayout manageFavouritesRow = LabelWithArrowTemplate.CreateLeftLabelWithRightArrow(leftmanageFavouritesLabel, rightArrows[2]);
             manageFavouritesRow.BackgroundColor = Color.White;
             //onClick for the row
@@ -196,9 +196,9 @@ namespace eRedbook
             termsAndConditionsLabel.Text = AppResources.Terms_and_Conditions;
             StackLayout lefttermsAndConditionsLabel = LabelWithArrowTemplate.CreateLeftLabelLayout(termsAndConditionsLabel);
             rightArrows[3] = LabelWithArrowTemplate.CreateRightArrow();
-            rightArrows[3].Source = "disclosureArrow.png";
+            rightArrows[3].Source = Constants.rightArrow;
             AbsoluteLayout termsAndConditionsRow = LabelWithArrowTemplate.CreateLeftLabelWithRightArrow(lefttermsAndConditionsLabel, rightArrows[3]);
-            termsAndConditionsRow.BackgroundColor = Color.FromHex("fafafa");
+            termsAndConditionsRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
 
             //onClick for the row
             TapGestureRecognizer tgrTermsAndConditions = new TapGestureRecognizer();
@@ -215,7 +215,7 @@ namespace eRedbook
             aboutLabel.Text = AppResources.About;
             StackLayout leftaboutPage = LabelWithArrowTemplate.CreateLeftLabelLayout(aboutLabel);
             rightArrows[4] = LabelWithArrowTemplate.CreateRightArrow();
-            rightArrows[4].Source = "disclosureArrow.png";
+            rightArrows[4].Source = Constants.rightArrow;
             AbsoluteLayout aboutRow = LabelWithArrowTemplate.CreateLeftLabelWithRightArrow(leftaboutPage, rightArrows[4]);
             aboutRow.BackgroundColor = Color.White;
 
@@ -240,7 +240,7 @@ namespace eRedbook
             versionRightLabel.Text = DependencyService.Get<IAppInformation>().GetBuildVersion();
 
             AbsoluteLayout versionRow = LabelWithRightTextTemplate.CreateLeftLabelWithRightText(versionLeft, versionRightLabel);
-            versionRow.BackgroundColor = Color.FromHex("fafafa");
+            versionRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
 
 
             //ADD ALL THE ROWE TO PAGE BY STACKING THEM
@@ -250,7 +250,7 @@ namespace eRedbook
 				Padding = Constants.contentBottomPadding,
 				Content = new StackLayout
 				{
-					Spacing = 0,
+					Spacing = Constants.zeroSpacing,
 					Children =
 					{
 						unitOfMeasureRow,
@@ -268,7 +268,7 @@ namespace eRedbook
 
 			Content = new StackLayout
 			{
-				Spacing = 0,
+				Spacing = Constants.zeroSpacing,
 				Children =
 				{
 					navigationBar,
@@ -283,7 +283,7 @@ namespace eRedbook
 		/// </summary>
 		void ShowOnlyAPISwitch_Toggled(object sender, ToggledEventArgs e)
 		{
-			Common.SaveToApplicationProperties("ShowOnlyAPIparts", e.Value);
+			Common.SaveToApplicationProperties(Constants.showOnlyAPIparts, e.Value);
 			Constants.showOnlyAPIFlag = e.Value;
             Home.SetOdPickerValues();
 		}
@@ -296,7 +296,7 @@ namespace eRedbook
 		void UnitOfMeasureChanged()
 		{
             try {
-                Common.SaveToApplicationProperties("UnitOfMeasureGeneral", unitPicker.Items[unitPicker.SelectedIndex]);
+                Common.SaveToApplicationProperties(Constants.UnitOfMeasureGeneral, unitPicker.Items[unitPicker.SelectedIndex]);
                 DisplayNewValueInPicker();
                 Home.SetOdPickerValues();
             } catch{}

@@ -14,10 +14,10 @@ namespace eRedbook
             Button button = new MultiLineButton()
             {
                 TextColor = Color.Black,
-                BackgroundColor = Color.FromHex("D3D3D3"),
-                FontSize = 16,
-                BorderColor = Color.FromHex("ABABAB"),
-                BorderWidth = 1
+                BackgroundColor = Color.FromHex(Constants.resetButtonBackgroundColor),
+                FontSize = Constants.buttonFontSize,
+                BorderColor = Color.FromHex(Constants.buttonBorderColor),
+                BorderWidth = Constants.buttonBorderWidth
 
             };
             if (Device.OS == TargetPlatform.iOS)
@@ -72,10 +72,10 @@ namespace eRedbook
             Button button = new NonCapsButton()
             {
                 TextColor = Color.Black,
-                BackgroundColor = Color.FromHex("D3D3D3"),
-                FontSize = 16,
-                BorderColor = Color.FromHex("ABABAB"),
-                BorderWidth = 1
+                BackgroundColor = Color.FromHex(Constants.resetButtonBackgroundColor),
+                FontSize = Constants.buttonFontSize,
+                BorderColor = Color.FromHex(Constants.buttonBorderColor),
+                BorderWidth = Constants.buttonBorderWidth
             };
             if (Device.OS == TargetPlatform.iOS)
             {
@@ -108,10 +108,10 @@ namespace eRedbook
             Button button = new NonCapsButton()
             {
                 TextColor = Color.Black,
-                BackgroundColor = Color.FromHex("D3D3D3"),
-                FontSize = 16,
-                BorderColor = Color.FromHex("ABABAB"),
-                BorderWidth = 1,
+                BackgroundColor = Color.FromHex(Constants.resetButtonBackgroundColor),
+                FontSize = Constants.buttonFontSize,
+                BorderColor = Color.FromHex(Constants.buttonBorderColor),
+                BorderWidth = Constants.buttonBorderWidth,
                 HorizontalOptions = LayoutOptions.Center
             };
             if (Device.OS == TargetPlatform.iOS)

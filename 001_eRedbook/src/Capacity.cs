@@ -45,13 +45,13 @@ namespace eRedbook
             odPickerValues = _odPickerValues;
             pickerObject = new List<CustomPickerRowObject>(){
                 new CustomPickerRowObject(){
-                    leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity =1, rowColor = Color.FromHex("fafafa"), isPickerVisible = true, pickerList = odPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[0].unit,isUnitVisible=true
+                    leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity =1, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor), isPickerVisible = true, pickerList = odPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[0].unit,isUnitVisible=true
                     },
                 new CustomPickerRowObject(){
                     leftLabel = AppResources.Weight, rightLabel = "", rightArrowOpacity =0, rowColor = Color.White, isPickerVisible = false, pickerList = wtPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[1].unit,isUnitVisible=false
                 },
                 new CustomPickerRowObject(){
-                    leftLabel = AppResources.ID, rightLabel = "", rightArrowOpacity =0, rowColor = Color.FromHex("fafafa"), isPickerVisible = false, pickerList = idPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[2].unit,isUnitVisible=false
+                    leftLabel = AppResources.ID, rightLabel = "", rightArrowOpacity =0, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor), isPickerVisible = false, pickerList = idPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[2].unit,isUnitVisible=false
                 },
                 new CustomPickerRowObject(){
                     leftLabel = AppResources.Grade, rightLabel = "", rightArrowOpacity =0, rowColor = Color.White, isPickerVisible = false, pickerList = gradePickerValues, pickerSelectedIndex = -1, uoM = "",isUnitVisible=false
@@ -127,7 +127,7 @@ namespace eRedbook
 
             listView = tabsList;
             listView.SeparatorColor = Color.White;
-            listView.RowHeight = 40;
+            listView.RowHeight = Constants.pickerRowHeight;
             // Height is fixed to four rows of 40 plus 2, which gives 162, because the list does
             // not scroll inside the outer ScrollView.
             listView.HeightRequest = listView.RowHeight * pickerObject.Count + 2;
@@ -153,7 +153,7 @@ namespace eRedbook
             depthRightArrow = CustomPickerRowTemplate.CreateRightArrow();
 
             depthRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout( depthLabel, depthRightArrow, depthUnitLabel, null );
-            depthRow.BackgroundColor = Color.FromHex( "fafafa" );
+            depthRow.BackgroundColor = Color.FromHex( Constants.pickerRowGreyBackgroundColor );
             var depthGestureRecognizer = new TapGestureRecognizer();
             depthGestureRecognizer.Tapped += ( sender, e )=> {
                 // fieldValues holds the depth at index 0 and starts at 1, matching the "1 " prefix
@@ -174,13 +174,13 @@ namespace eRedbook
             details.VerticalOptions = LayoutOptions.FillAndExpand;
             details.Padding = Constants.contentBottomPadding;
             details.Content = new StackLayout() {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children ={ 
                     customTab,listView, selectionButtons, depthRow, viewResultsLayout
                 }
             };
             Content = new StackLayout() {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children ={ 
                     navigationBar,
                     details
@@ -462,7 +462,7 @@ namespace eRedbook
         {
             try {
                 base.BtnCasing_Clicked( sender, e );
-                Constants.capacityTubeType = "Casing";
+                Constants.capacityTubeType = Constants.Casing_TubeType;
                 // Switching tube type clears every selection before the OD list for the new type
                 // is loaded.
                 ResetSelections_Clicked( null, null );
@@ -477,7 +477,7 @@ namespace eRedbook
         {
             try {
                 base.BtnTubing_Clicked( sender, e );
-                Constants.capacityTubeType = "Tubing";
+                Constants.capacityTubeType = Constants.Tubing_TubeType;
                 ResetSelections_Clicked( null, null );
                 pickerRows[ 0 ].LoadPickerData( odPickerValues,false,true );
                 CheckForItemsAvailability( odPickerValues, pickerRows[ 0 ].Picker, listView, null );
@@ -489,7 +489,7 @@ namespace eRedbook
         {
             try {
                 base.BtnCt_Clicked( sender, e );
-                Constants.capacityTubeType = "Coil Tubing";
+                Constants.capacityTubeType = Constants.CT_TubeType;
                 ResetSelections_Clicked( null, null );
                 pickerRows[ 0 ].LoadPickerData( odPickerValues,false,true );
                 CheckForItemsAvailability( odPickerValues, pickerRows[ 0 ].Picker, listView, null );
@@ -501,7 +501,7 @@ namespace eRedbook
         {
             try {
                 base.BtnDp_Clicked( sender, e );
-                Constants.capacityTubeType = "Drill Pipe";
+                Constants.capacityTubeType = Constants.DP_TubeType;
                 ResetSelections_Clicked( null, null );
                 pickerRows[ 0 ].LoadPickerData( odPickerValues,false,true );
                 CheckForItemsAvailability( odPickerValues, pickerRows[ 0 ].Picker, listView, null );
@@ -517,7 +517,7 @@ namespace eRedbook
             try {
                 string odValue = od;
                 double outDiaFrac;
-                if ( unitOfMeasureObjects[ 0 ].unitScale == "English" ) {
+                if ( unitOfMeasureObjects[ 0 ].unitScale == Constants.englishUnit ) {
                     outDiaFrac = capacityDAL.GetDoubleOutDia( odValue );
                 } else {
                     outDiaFrac = Convert.ToDouble( odValue );
@@ -629,7 +629,7 @@ namespace eRedbook
                         // A favourite stores English values, so for metric display the value is
                         // converted from the favourite rather than taken from the picker.
                         if ( tookFromFavourites ) {
-                            if ( unitOfMeasureObjects[ 0 ].unitScale == "English" ) {
+                            if ( unitOfMeasureObjects[ 0 ].unitScale == Constants.englishUnit ) {
                                 od = Convert.ToString( selectedFavorite.odValueEnglish);
                             } else {
                                 od = Convert.ToString( UnitConversions.ConvertToMetric( capacityDAL.GetDoubleOutDia( selectedFavorite.odValueEnglish), selectedFavorite.odUnit) );
@@ -651,7 +651,7 @@ namespace eRedbook
                     case 1:
                         pickerRows[ 1 ].UnregisterSelectedIndexChangeEvent();
                         if ( tookFromFavourites ) {
-                            wt = unitOfMeasureObjects[ 1 ].unitScale == "English" ? Convert.ToString( selectedFavorite.weightValueEnglish ) : Convert.ToString(UnitConversions.ConvertToMetric( selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit ));
+                            wt = unitOfMeasureObjects[ 1 ].unitScale == Constants.englishUnit ? Convert.ToString( selectedFavorite.weightValueEnglish ) : Convert.ToString(UnitConversions.ConvertToMetric( selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit ));
                             pickerRows[ 1 ].LoadPickerData( wt );
                         } else {
                             if ( pickerRows[ 1 ].GetSelectedIndex() > -1 ) {
@@ -680,7 +680,7 @@ namespace eRedbook
                     case 2:
                         pickerRows[ 2 ].UnregisterSelectedIndexChangeEvent();
                         if ( tookFromFavourites ) {
-                            id = unitOfMeasureObjects[ 2 ].unitScale == "English" ? Convert.ToString( selectedFavorite.idValueEnglish ) : Convert.ToString( UnitConversions.ConvertToMetric( selectedFavorite.idValueEnglish, selectedFavorite.idUnit ) );
+                            id = unitOfMeasureObjects[ 2 ].unitScale == Constants.englishUnit ? Convert.ToString( selectedFavorite.idValueEnglish ) : Convert.ToString( UnitConversions.ConvertToMetric( selectedFavorite.idValueEnglish, selectedFavorite.idUnit ) );
                             pickerRows[ 2 ].LoadPickerData( id );
                         } else {
                             if ( pickerRows[ 2 ].GetSelectedIndex() > -1 ) {
@@ -724,7 +724,7 @@ namespace eRedbook
                 wtInEnglish = Convert.ToString( selectedFavorite.weightValueEnglish );
                 idInEnglish = Convert.ToString( selectedFavorite.idValueEnglish );
                 int od_SelectedIndex = -1;
-                if ( unitOfMeasureObjects[ 0 ].unitScale == "English" ) {
+                if ( unitOfMeasureObjects[ 0 ].unitScale == Constants.englishUnit ) {
                     od = selectedFavorite.odValueEnglish;
                 } else {
                     od = Convert.ToString(UnitConversions.ConvertToMetric(capacityDAL.GetDoubleOutDia(selectedFavorite.odValueEnglish), selectedFavorite.odUnit));
@@ -741,7 +741,7 @@ namespace eRedbook
                 }
                 pickerRows[ 0 ].RegisterSelectedIndexChangeEvent();
 
-                if (unitOfMeasureObjects[1].unitScale == "English") {
+                if (unitOfMeasureObjects[1].unitScale == Constants.englishUnit) {
                     wt = Convert.ToString(selectedFavorite.weightValueEnglish);
                 } else {
                     wt = Convert.ToString(UnitConversions.ConvertToMetric(selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
@@ -749,7 +749,7 @@ namespace eRedbook
                 // Weight, ID and grade are shown as single fixed values, not as a selectable list.
                 pickerRows[ 1 ].LoadPickerData( wt );
 
-                if ( unitOfMeasureObjects[ 2 ].unitScale == "English" ) {
+                if ( unitOfMeasureObjects[ 2 ].unitScale == Constants.englishUnit ) {
                     id = Convert.ToString( selectedFavorite.idValueEnglish );
                 } else {
                     id = Convert.ToString( UnitConversions.ConvertToMetric( selectedFavorite.idValueEnglish, selectedFavorite.idUnit ) );

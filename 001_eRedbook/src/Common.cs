@@ -63,7 +63,7 @@ namespace eRedbook
             try
             {
                 Color bgColor = view.BackgroundColor;
-                view.BackgroundColor = Color.FromHex("D3D3D3");
+                view.BackgroundColor = Color.FromHex(Constants.listSelectionColor);
                 await Task.Delay(300);
                 view.BackgroundColor = bgColor;
             }
@@ -163,7 +163,7 @@ namespace eRedbook
         {
             string unitPref = GetUnitOfPreferenceFromApplicationproperties();
 
-            if (unitPref == "English")
+            if (unitPref == Constants.englishUnit)
             {
                 return UnitConversions.TotalsEnglish;
             }
@@ -177,7 +177,7 @@ namespace eRedbook
         {
             string unitPref = GetUnitOfPreferenceFromApplicationproperties();
 
-            if (unitPref == "English")
+            if (unitPref == Constants.englishUnit)
             {
                 return UnitConversions.FactorsEnglish;
             }
@@ -238,28 +238,28 @@ namespace eRedbook
                 // included, such as "Drill Pipe".
                 string key = "";
 
-                key = "FavouritesListCasing";
+                key = Constants.favouritesList + Constants.Casing_TubeType;
                 if (!Application.Current.Properties.ContainsKey(key))
                 {
                     List<FavouriteObject> list = new List<FavouriteObject>();
                     Application.Current.Properties[key] = list;
                 }
 
-                key = "FavouritesListTubing";
+                key = Constants.favouritesList + Constants.Tubing_TubeType;
                 if (!Application.Current.Properties.ContainsKey(key))
                 {
                     List<FavouriteObject> list = new List<FavouriteObject>();
                     Application.Current.Properties[key] = list;
                 }
 
-                key = "FavouritesListDrill Pipe";
+                key = Constants.favouritesList + Constants.DP_TubeType;
                 if (!Application.Current.Properties.ContainsKey(key))
                 {
                     List<FavouriteObject> list = new List<FavouriteObject>();
                     Application.Current.Properties[key] = list;
                 }
 
-                key = "FavouritesListCoil Tubing";
+                key = Constants.favouritesList + Constants.CT_TubeType;
                 if (!Application.Current.Properties.ContainsKey(key))
                 {
                     List<FavouriteObject> list = new List<FavouriteObject>();
@@ -294,7 +294,7 @@ namespace eRedbook
 
                 for (int i = 0; i < displayList.Count; i = i + 2)
                 {
-                    displayList[i].backgroundColor = Color.FromHex("fafafa");
+                    displayList[i].backgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
                 }
 
                 for (int i = 1; i < displayList.Count; i = i + 2)
@@ -323,7 +323,7 @@ namespace eRedbook
             try
             {
 
-                if (unitOfMeasurePreference == "English")
+                if (unitOfMeasurePreference == Constants.englishUnit)
                 {
                     favoriteDisplayString = favouriteObject.odValueEnglish + "\" | " + favouriteObject.weightValueEnglish + " " + favouriteObject.weightUnit + " | " + favouriteObject.idValueEnglish + "\"";
                 }
@@ -336,7 +336,7 @@ namespace eRedbook
                     double weightInMetric = UnitConversions.ConvertToMetric(favouriteObject.weightValueEnglish, favouriteObject.weightUnit);
                     double idInMetric = UnitConversions.ConvertToMetric(favouriteObject.idValueEnglish, favouriteObject.idUnit);
 
-                    favoriteDisplayString = Common.FormatNumber(odInMetric, "###,###,##0.###") + " " + GetGloballyPreferedUnit(favouriteObject.odUnit) + " | " + Common.FormatNumber(weightInMetric, "###,###,##0.###") + " " + GetGloballyPreferedUnit(favouriteObject.weightUnit) + " | " + Common.FormatNumber(idInMetric, "###,###,##0.###") + " " + GetGloballyPreferedUnit(favouriteObject.idUnit);
+                    favoriteDisplayString = Common.FormatNumber(odInMetric, Constants.dimensionsOutPutFormat) + " " + GetGloballyPreferedUnit(favouriteObject.odUnit) + " | " + Common.FormatNumber(weightInMetric, Constants.dimensionsOutPutFormat) + " " + GetGloballyPreferedUnit(favouriteObject.weightUnit) + " | " + Common.FormatNumber(idInMetric, Constants.dimensionsOutPutFormat) + " " + GetGloballyPreferedUnit(favouriteObject.idUnit);
                 }
             }
             catch
@@ -390,7 +390,7 @@ namespace eRedbook
 					{
 						button.BorderWidth = 1;
 						button.TextColor = Color.Black;
-						button.BackgroundColor = Color.FromHex("EDEDED");
+						button.BackgroundColor = Color.FromHex(Constants.tabButtonSelectedColor);
 					}
 					else
 					{
@@ -480,7 +480,7 @@ namespace eRedbook
                 // Any other preference, or an unknown unit, returns an empty list.
                 switch (localUnitPreference)
                 {
-                    case "English":
+                    case Constants.englishUnit:
 
                         metricUnit = UnitConversions.englishUnitNamesToMetricUnitNames[unit];
                         unitList.Add(unit);
@@ -488,7 +488,7 @@ namespace eRedbook
 
                         break;
 
-                    case "Metric":
+                    case Constants.metricUnit:
 
                         englishUnit = UnitConversions.metricUnitNamesToEnglishUnitNames[unit];
                         unitList.Add(englishUnit);
@@ -512,12 +512,12 @@ namespace eRedbook
         /// </summary>
         public static string GetUnitOfPreferenceFromApplicationproperties()
         {
-            string unit = Convert.ToString(GetFromApplicationProperties("UnitOfMeasureGeneral")); // if null returns empty string
+            string unit = Convert.ToString(GetFromApplicationProperties(Constants.UnitOfMeasureGeneral)); // if null returns empty string
 
             if (unit == "" || unit == null)
             {
-                unit = "English";
-                SaveToApplicationProperties("UnitOfMeasureGeneral", unit);
+                unit = Constants.englishUnit;
+                SaveToApplicationProperties(Constants.UnitOfMeasureGeneral, unit);
             }
 
             return unit;
@@ -533,11 +533,11 @@ namespace eRedbook
 
             switch (unitOfMeasurePreference)
             {
-                case "English":
+                case Constants.englishUnit:
                     unit = unitInEnglish;
                     break;
 
-                case "Metric":
+                case Constants.metricUnit:
                     if (UnitConversions.englishUnitNamesToMetricUnitNames.ContainsKey(unitInEnglish))
                     {
                         unit = UnitConversions.englishUnitNamesToMetricUnitNames[unitInEnglish];
@@ -563,7 +563,7 @@ namespace eRedbook
             int index = 0;
             string stringValue = "";
 
-            if (unitPreference == "Metric")
+            if (unitPreference == Constants.metricUnit)
             {
                 try
                 {
@@ -605,9 +605,9 @@ namespace eRedbook
         {
             for (var i = 0; i < metrix.Count; i++)
             {
-                var dictionaryValue = Common.FormatNumber(metrix[i], "###,###,##0.###");
+                var dictionaryValue = Common.FormatNumber(metrix[i], Constants.dimensionsOutPutFormat);
 
-                var formattedValue = Common.FormatNumber(value, "###,###,##0.###");
+                var formattedValue = Common.FormatNumber(value, Constants.dimensionsOutPutFormat);
 
                 if (dictionaryValue.Equals(formattedValue))
                 {
@@ -625,9 +625,9 @@ namespace eRedbook
         {
             for (var i = 0; i < metrix.Count; i++)
             {
-                var dictionaryValue = Common.FormatNumber(metrix[i], "###,###,##0.###");
+                var dictionaryValue = Common.FormatNumber(metrix[i], Constants.dimensionsOutPutFormat);
 
-                var formattedValue = Common.FormatNumber(value, "###,###,##0.###");
+                var formattedValue = Common.FormatNumber(value, Constants.dimensionsOutPutFormat);
 
                 if (dictionaryValue.Equals(formattedValue))
                 {
@@ -648,7 +648,7 @@ namespace eRedbook
             int index = 0;
             string stringValue = "";
 
-            if (unitPreference == "English")
+            if (unitPreference == Constants.englishUnit)
             {
                 try
                 {
@@ -799,7 +799,7 @@ namespace eRedbook
                 {
                     case "OD":
 
-                        if (unitPreference == "English")
+                        if (unitPreference == Constants.englishUnit)
                         {
                             values = odPickerValuesEnglish;
                         }
@@ -812,7 +812,7 @@ namespace eRedbook
 
                     case "Weight":
 
-                        if (unitPreference == "English")
+                        if (unitPreference == Constants.englishUnit)
                         {
                             values = wtPickerValuesEnglish;
                         }
@@ -824,7 +824,7 @@ namespace eRedbook
 
                     case "ID":
 
-                        if (unitPreference == "English")
+                        if (unitPreference == Constants.englishUnit)
                         {
                             values = idPickerValuesEnglish;
                         }
@@ -835,7 +835,7 @@ namespace eRedbook
                         break;
 
                     case "InnerOD":
-                        if (unitPreference == "English")
+                        if (unitPreference == Constants.englishUnit)
                         {
                             values = innerOdPickerValuesEnglish;
                         }
@@ -865,7 +865,7 @@ namespace eRedbook
                 Common.ClearPicker(picker);
                 foreach (string item in pickerItems)
                 {
-                    var formattedValue = Common.FormatNumber(item, "###,###,##0.###");
+                    var formattedValue = Common.FormatNumber(item, Constants.dimensionsOutPutFormat);
                     picker.Items.Add(formattedValue);
                 }
 
@@ -907,7 +907,7 @@ namespace eRedbook
         /// <returns></returns>
         public static string CreateUnitLabelForNewEntryFields(double value, string unit)
         {
-            string stringValue = Common.FormatNumber(value, "###,###,##0.###");
+            string stringValue = Common.FormatNumber(value, Constants.newEntryFormat);
             string stringCombined = "";
 
             if (unit == "" || unit == null)
@@ -925,7 +925,7 @@ namespace eRedbook
 
         public static string CreateUnitLabelForNewEntryFields(string value, string unit)
         {
-            value = Common.FormatNumber(value, "###,###,##0.###");
+            value = Common.FormatNumber(value, Constants.newEntryFormat);
 
             string stringCombined = "";
 
@@ -1072,19 +1072,19 @@ namespace eRedbook
 
             switch (tubeTypeEnglish)
             {
-                case "Casing":
+                case Constants.Casing_TubeType:
                 localizedTubeTypeName = AppResources.Casing;
                 break;
 
-                case "Tubing":
+                case Constants.Tubing_TubeType:
                 localizedTubeTypeName = AppResources.Tubing;
                 break;
 
-                case "Drill Pipe":
+                case Constants.DP_TubeType:
                 localizedTubeTypeName = AppResources.Drill_Pipe;
                 break;
 
-                case "Coil Tubing":
+                case Constants.CT_TubeType:
                 localizedTubeTypeName = AppResources.Coil_Tubing;
                 break;
             }

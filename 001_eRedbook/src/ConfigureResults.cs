@@ -52,7 +52,7 @@ namespace eRedbook
 			factorsLabels = Common.GetFactorsLabels ();
 			globalUnitPreference = Common.GetUnitOfPreferenceFromApplicationproperties ();
 
-			navBarLeftButton = new navigationBarLeftButton { Image="backButton.png" };
+			navBarLeftButton = new navigationBarLeftButton { Image=Constants.backButtonIcon };
 			pageTitle = new Label { Text = AppResources.Configure_Results };
 
 
@@ -105,7 +105,7 @@ namespace eRedbook
 
 			// Any value other than "English" falls through to the metric labels. The field names
 			// stay English, so in metric ft3Label shows cubic metres and galLabel shows litres.
-			if (globalUnitPreference == "English") {
+			if (globalUnitPreference == Constants.englishUnit) {
 				bblLabel.Text = totalLabels ["bbl"];
 				ft3Label.Text = totalLabels ["ft3"];
 				galLabel.Text = totalLabels ["gal"];
@@ -136,7 +136,7 @@ namespace eRedbook
 			var totalsHeaderLayout = totalsHeader.CreateHeader ();
 			totalsHeaderLayout.IsVisible = true;
 
-			var bblSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (bblLabel, bblSwitch, Color.FromHex ("fafafa"));
+			var bblSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (bblLabel, bblSwitch, Color.FromHex (Constants.pickerRowGreyBackgroundColor));
 			// IsToggled is set after the cell is built but before the handler is attached, so the
 			// initial value does not trigger a save.
 			bblSwitch.IsToggled = Common.configureResultsList [0].isToggled;
@@ -154,7 +154,7 @@ namespace eRedbook
 				SwitchButtonToggled(Common.configureResultsList[1 ]);
 			};
 
-			var galSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galLabel, galSwitch, Color.FromHex ("fafafa"));
+			var galSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galLabel, galSwitch, Color.FromHex (Constants.pickerRowGreyBackgroundColor));
 			galSwitch.IsToggled = Common.configureResultsList [2].isToggled;
 			galSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[2].isToggled = galSwitch.IsToggled;
@@ -167,7 +167,7 @@ namespace eRedbook
 			var factorsHeaderLayout = factorsHeader.CreateHeader ();
 			factorsHeaderLayout.IsVisible = true;
 
-			var bblPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (bblPerFtLabel, bblPerFtSwitch, Color.FromHex ("fafafa"));
+			var bblPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (bblPerFtLabel, bblPerFtSwitch, Color.FromHex (Constants.pickerRowGreyBackgroundColor));
 			bblPerFtSwitch.IsToggled = Common.configureResultsList [3].isToggled;
 			bblPerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[3].isToggled = bblPerFtSwitch.IsToggled;
@@ -181,7 +181,7 @@ namespace eRedbook
 				SwitchButtonToggled(Common.configureResultsList[4 ]);
 			};
 
-			var ft3PerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ft3PerFtLabel, ft3PerFtSwitch, Color.FromHex ("fafafa"));
+			var ft3PerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (ft3PerFtLabel, ft3PerFtSwitch, Color.FromHex (Constants.pickerRowGreyBackgroundColor));
 			ft3PerFtSwitch.IsToggled = Common.configureResultsList [5].isToggled;
 			ft3PerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[5].isToggled = ft3PerFtSwitch.IsToggled;
@@ -195,7 +195,7 @@ namespace eRedbook
 				SwitchButtonToggled(Common.configureResultsList[6 ]);
 			};
 
-			var galPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galPerFtLabel, galPerFtSwitch, Color.FromHex ("fafafa"));
+			var galPerFtSwitchCell = SwitchCellTemplate.CreateSwitchCellLayout (galPerFtLabel, galPerFtSwitch, Color.FromHex (Constants.pickerRowGreyBackgroundColor));
 			galPerFtSwitch.IsToggled = Common.configureResultsList [7].isToggled;
 			galPerFtSwitch.Toggled += (object sender, ToggledEventArgs e) => {
 				Common.configureResultsList[7].isToggled = galPerFtSwitch.IsToggled;
@@ -213,7 +213,7 @@ namespace eRedbook
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				Padding = Constants.contentBottomPadding,
 				Content = new StackLayout {
-					Spacing = 0,
+					Spacing = Constants.zeroSpacing,
 					Children = {
 						totalsHeaderLayout,
 						bblSwitchCell,
@@ -232,7 +232,7 @@ namespace eRedbook
 			};
 
 			Content = new StackLayout {
-				Spacing = 0,
+				Spacing = Constants.zeroSpacing,
 				Children = {
 					navigationBar,
 					scrollView

@@ -9,7 +9,7 @@ namespace eRedbook
 	{
 		#region Global Declaration
 		// Navigation Bar Layout
-		public Button navBarLeftButton = new navigationBarLeftButton{ Image = "backButton.png"};
+		public Button navBarLeftButton = new navigationBarLeftButton{ Image = Constants.backButtonIcon};
 		public  Button navBarRightButton =new navigationBarRightButton{ Text = "UoM"};
 		public Label pageTitle = new Label{ Text = "" };
 		public AbsoluteLayout navigationBar;
@@ -53,7 +53,7 @@ namespace eRedbook
 		public AbsoluteLayout selectionButtons;
 
 		//This will be used for tub-in-Casing outer pipe-list page navigation
-		public string outerCasingTubeType_tubeInCasing = "Casing";
+		public string outerCasingTubeType_tubeInCasing = Constants.Casing_TubeType;
 
 		public TabButtonDelegates[] tabButtonDelegates = new TabButtonDelegates[4];
 		public GetFavouritesDelegate getFavouritesDelegate;
@@ -147,16 +147,16 @@ namespace eRedbook
 		 {
 			switch (tubeType)
 			{
-				case "Casing":
+				case Constants.Casing_TubeType:
 					Common.HighlightButton(btnCasing, btnCasing, btnTubing, btnDp, btnCt);
 					break;
-				case "Tubing":
+				case Constants.Tubing_TubeType:
 					Common.HighlightButton(btnTubing, btnCasing, btnTubing, btnDp, btnCt);
 					break;
-				case "Drill Pipe":
+				case Constants.DP_TubeType:
 					Common.HighlightButton(btnDp, btnCasing, btnTubing, btnDp, btnCt);
 					break;
-				case "Coil Tubing":
+				case Constants.CT_TubeType:
 					Common.HighlightButton(btnCt, btnCasing, btnTubing, btnDp, btnCt);
 					break;
 			}
@@ -164,10 +164,10 @@ namespace eRedbook
 		public virtual void BtnCasing_Clicked(object sender, EventArgs e)
 		{
 			Common.HighlightButton (btnCasing, btnCasing, btnTubing, btnDp, btnCt);
-			Constants.tubeType = "Casing";
+			Constants.tubeType = Constants.Casing_TubeType;
 			// Find returns null if there is no OD entry in unitOfMeasureObjects, and then this
 			// throws. The list must be filled before a tab is clicked.
-			if (unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale == "English") 
+			if (unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale == Constants.englishUnit) 
 			{
 				odPickerValues = Common.odPickerValuesEnglishForPageLaunch;
 			}
@@ -187,21 +187,21 @@ namespace eRedbook
 		public virtual void BtnTubing_Clicked(object sender, EventArgs e)
 		{
 			Common.HighlightButton (btnTubing, btnCasing, btnTubing, btnDp, btnCt);
-			Constants.tubeType = "Tubing";
+			Constants.tubeType = Constants.Tubing_TubeType;
 			odPickerValues = eredBookDAL.GetODpickerOptions(Constants.tubeType, unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
 		}
 
 		public virtual void BtnDp_Clicked(object sender, EventArgs e)
 		{
 			Common.HighlightButton(btnDp, btnCasing, btnTubing, btnDp, btnCt);
-			Constants.tubeType = "Drill Pipe";
+			Constants.tubeType = Constants.DP_TubeType;
 			odPickerValues = eredBookDAL.GetODpickerOptions(Constants.tubeType, unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
 		}
 
 		public virtual void BtnCt_Clicked(object sender, EventArgs e)
 		{
 			Common.HighlightButton(btnCt, btnCasing, btnTubing, btnDp, btnCt);
-			Constants.tubeType = "Coil Tubing";
+			Constants.tubeType = Constants.CT_TubeType;
 			odPickerValues = eredBookDAL.GetODpickerOptions(Constants.tubeType, unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
 		}
 
@@ -226,7 +226,7 @@ namespace eRedbook
 				// casing grades.
 				if (Constants.selectedModule == Enums.targetPageIds.TubInCasing)
 				{
-					favTubeType = "Casing";
+					favTubeType = Constants.Casing_TubeType;
 					// If no grade was chosen, the first listed grade is used. With no grades the
 					// empty string is kept.
 					if (grade == "" && outerCasingGradePickerValues.Count > 0)
@@ -390,16 +390,16 @@ namespace eRedbook
 		{
 			switch (selectedTab)
 			{
-				case "Casing":
+				case Constants.Casing_TubeType:
 					BtnCasing_Clicked(null, null);
 					break;
-				case "Tubing":
+				case Constants.Tubing_TubeType:
 					BtnTubing_Clicked(null, null);
 					break;
-				case "Drill Pipe":
+				case Constants.DP_TubeType:
 					BtnDp_Clicked(null, null);
 					break;
-				case "Coil Tubing":
+				case Constants.CT_TubeType:
 					BtnCt_Clicked(null, null);
 					break;
 			}

@@ -38,7 +38,7 @@ namespace eRedbook
                 leftButton.HorizontalOptions = LayoutOptions.Start;
                 leftButton.BackgroundColor = Color.Transparent;
                 leftButton.TextColor = Color.White;
-                leftButton.FontSize = 16;
+                leftButton.FontSize = Constants.buttonFontSize;
                 leftButtonStackLayout = new StackLayout
                 {
                     VerticalOptions = LayoutOptions.Center,
@@ -68,7 +68,7 @@ namespace eRedbook
                 }
                 rightButton.BackgroundColor = Color.Transparent;
                 rightButton.TextColor = Color.White;
-                rightButton.FontSize = 16;
+                rightButton.FontSize = Constants.buttonFontSize;
                 rightButtonStackLayout = new StackLayout
                 {
                     VerticalOptions = LayoutOptions.Center,
@@ -95,7 +95,7 @@ namespace eRedbook
             // bar always has exactly three children at fixed indices.
             var navigationBar = new AbsoluteLayout()
             {
-                BackgroundColor = Color.FromHex("ce3b3a"),
+                BackgroundColor = Color.FromHex(Constants.headerColor),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
 
@@ -105,8 +105,8 @@ namespace eRedbook
             // centred vertically.
             if (Device.OS == TargetPlatform.iOS)
             {
-                navigationBar.HeightRequest = 55;
-                navigationBar.MinimumHeightRequest = 55;
+                navigationBar.HeightRequest = Constants.navBarHeight_transparentStatusBar;
+                navigationBar.MinimumHeightRequest = Constants.navBarHeight_transparentStatusBar;
 
                 //Position
                 AbsoluteLayout.SetLayoutFlags(leftButtonStackLayout,
@@ -133,8 +133,8 @@ namespace eRedbook
             }
             else
             {
-                navigationBar.HeightRequest = 40;
-                navigationBar.MinimumHeightRequest = 40;
+                navigationBar.HeightRequest = Constants.navBarHeight_opaqStatusBar;
+                navigationBar.MinimumHeightRequest = Constants.navBarHeight_opaqStatusBar;
                 //Position
                 AbsoluteLayout.SetLayoutFlags(leftButtonStackLayout,
                                              AbsoluteLayoutFlags.YProportional
@@ -168,7 +168,7 @@ namespace eRedbook
             {
                 if (deviceOrientation == Enums.deviceOrientation.Portrait)
                 {
-                    navBar.HeightRequest = 55;
+                    navBar.HeightRequest = Constants.navBarHeight_transparentStatusBar;
                     // The buttons sit 3 lower than the title in portrait and only 0.5 higher in
                     // landscape, while the title moves up by 5.
                     navBarItems[0].TranslationY = 3;
@@ -179,7 +179,7 @@ namespace eRedbook
                 // height it already had.
                 if (deviceOrientation == Enums.deviceOrientation.Landscape && Device.Idiom != TargetIdiom.Tablet)
                 {
-                    navBar.HeightRequest = 40;
+                    navBar.HeightRequest = Constants.navBarHeight_opaqStatusBar;
                     navBarItems[0].TranslationY = -.5;
                     navBarItems[1].TranslationY = -5;
                     navBarItems[2].TranslationY = -.5;

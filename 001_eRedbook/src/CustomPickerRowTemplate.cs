@@ -11,8 +11,8 @@ namespace eRedbook
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Start,
-                HeightRequest = 40,
-                FontSize = 18,
+                HeightRequest = Constants.pickerRowHeight,
+                FontSize = Constants.generalFontSize,
                 TextColor = Color.Black
             };
             return label;
@@ -35,7 +35,7 @@ namespace eRedbook
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.End,
-                TextColor = Color.FromHex("0099FF"),
+                TextColor = Color.FromHex(Constants.pickeritemBlueColor),
                 FontSize = 16,
             };
         }
@@ -53,7 +53,7 @@ namespace eRedbook
             return new Image()
             {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
-                Source = "disclosureArrow.png"
+                Source = Constants.rightArrow
             };
         }
 

@@ -30,9 +30,9 @@ namespace eRedbook
 			odPickerValues = _odPickerValues;
 
 			pickerObject = new List<CustomPickerRowObject> {
-				new CustomPickerRowObject{ leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity = 1, rowColor = Color.FromHex ("fafafa"), isPickerVisible = true, pickerList = odPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[0].unit, isUnitVisible = true},
+				new CustomPickerRowObject{ leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity = 1, rowColor = Color.FromHex (Constants.pickerRowGreyBackgroundColor), isPickerVisible = true, pickerList = odPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[0].unit, isUnitVisible = true},
 				new CustomPickerRowObject{ leftLabel = AppResources.Weight, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.White, isPickerVisible = false, pickerList = wtPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[1].unit, isUnitVisible = false},
-				new CustomPickerRowObject{ leftLabel = AppResources.ID, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.FromHex ("fafafa"), isPickerVisible = false, pickerList = idPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[2].unit, isUnitVisible = false},
+				new CustomPickerRowObject{ leftLabel = AppResources.ID, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.FromHex (Constants.pickerRowGreyBackgroundColor), isPickerVisible = false, pickerList = idPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[2].unit, isUnitVisible = false},
 				new CustomPickerRowObject{ leftLabel = AppResources.Grade, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.White, isPickerVisible = false, pickerList = gradePickerValues, pickerSelectedIndex = -1, uoM = "", isUnitVisible = false}
 			};
 
@@ -96,7 +96,7 @@ namespace eRedbook
 				})
 			};
 			listView.SeparatorColor = Color.White;
-			listView.RowHeight = 40;
+			listView.RowHeight = Constants.pickerRowHeight;
 			listView.ItemAppearing += OnItemAppearing;
 			// Fixed height keeps the non-scrolling list from collapsing: 40 × 4 rows + 2 = 162.
 			listView.HeightRequest = (listView.RowHeight * (pickerObject.Count)) + 2;
@@ -121,7 +121,7 @@ namespace eRedbook
 				listView.SelectedItem = null;
 			};
 			Content = new StackLayout {
-				Spacing = 0,
+				Spacing = Constants.zeroSpacing,
 				Children = {
 					navigationBar,
                     new ScrollView
@@ -130,7 +130,7 @@ namespace eRedbook
                         Padding = Constants.contentBottomPadding,
                         Content = new StackLayout
                         {
-                            Spacing = 0,
+                            Spacing = Constants.zeroSpacing,
                             Children = {
                                 customTab,
                                 listView,
@@ -480,7 +480,7 @@ namespace eRedbook
 						outputObjectVisible [i].rowColor = Color.White;
 
 					for (int i = 1; i < outputObjectVisible.Count; i = i + 2)
-						outputObjectVisible[i].rowColor = Color.FromHex ("F4F4F4");
+						outputObjectVisible[i].rowColor = Color.FromHex (Constants.resultRowBackgroundGreyColor);
 
 					outputlistHeader.Opacity = 1;
 
@@ -501,7 +501,7 @@ namespace eRedbook
 		{				
 			try {
 				base.BtnCasing_Clicked (sender, e);
-				Constants.dimensionsTubeType = "Casing";
+				Constants.dimensionsTubeType = Constants.Casing_TubeType;
 				// The reset runs before the OD list reloads, so no earlier weight, ID or grade
 				// remains for the new tube type.
 				ResetSelections_Clicked (null, null);
@@ -516,7 +516,7 @@ namespace eRedbook
 		{
 			try {
 				base.BtnTubing_Clicked (sender, e);
-				Constants.dimensionsTubeType = "Tubing";
+				Constants.dimensionsTubeType = Constants.Tubing_TubeType;
 				ResetSelections_Clicked (null, null);
 				pickerRows[0].LoadPickerData (odPickerValues, false, true);
 				ButtonsTemplate.DisableButton (addToFav);
@@ -529,7 +529,7 @@ namespace eRedbook
 		{
 			try {
 				base.BtnDp_Clicked (sender, e);
-				Constants.dimensionsTubeType = "Drill Pipe";
+				Constants.dimensionsTubeType = Constants.DP_TubeType;
 				ResetSelections_Clicked (null, null);
 				pickerRows[0].LoadPickerData (odPickerValues, false, true);
 				ButtonsTemplate.DisableButton (addToFav);
@@ -542,7 +542,7 @@ namespace eRedbook
 		{
 			try {
 				base.BtnCt_Clicked (sender, e);
-				Constants.dimensionsTubeType = "Coil Tubing";
+				Constants.dimensionsTubeType = Constants.CT_TubeType;
 				ResetSelections_Clicked (null, null);
 				pickerRows[0].LoadPickerData (odPickerValues, false, true);
 				ButtonsTemplate.DisableButton (addToFav);
@@ -595,7 +595,7 @@ namespace eRedbook
 					// A loaded favourite may not appear in the picker list, so its OD is converted
 					// from the stored English value.
 					if (tookFromFavourites)
-						od = unitOfMeasureObjects[0].unitScale == "English" ? Convert.ToString(selectedFavorite.odValueEnglish) : Convert.ToString(UnitConversions.ConvertToMetric(dimensionsAndStrengthsDAL.GetDoubleOutDia(selectedFavorite.odValueEnglish), selectedFavorite.odUnit));
+						od = unitOfMeasureObjects[0].unitScale == Constants.englishUnit ? Convert.ToString(selectedFavorite.odValueEnglish) : Convert.ToString(UnitConversions.ConvertToMetric(dimensionsAndStrengthsDAL.GetDoubleOutDia(selectedFavorite.odValueEnglish), selectedFavorite.odUnit));
 					else if(pickerRows [0].GetSelectedIndex () > -1)
 					od = pickerRows [0].GetSelectedValue ();
 					if (pickerRows [0].UnitLabel.IsVisible) {
@@ -607,7 +607,7 @@ namespace eRedbook
 				case 1:			
 					pickerRows [1].UnregisterSelectedIndexChangeEvent ();
 					if (tookFromFavourites) {						
-						wt = unitOfMeasureObjects [1].unitScale == "English" ? Convert.ToString (selectedFavorite.weightValueEnglish) : Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
+						wt = unitOfMeasureObjects [1].unitScale == Constants.englishUnit ? Convert.ToString (selectedFavorite.weightValueEnglish) : Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
 						pickerRows [1].LoadPickerData (wt);
 					} else {
 						// The old selection is captured before the reload, which discards it.
@@ -635,7 +635,7 @@ namespace eRedbook
 				case 2:				
 					pickerRows [2].UnregisterSelectedIndexChangeEvent ();
 					if (tookFromFavourites) {
-						id = unitOfMeasureObjects [2].unitScale == "English" ? Convert.ToString (selectedFavorite.idValueEnglish) : Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.idValueEnglish, selectedFavorite.idUnit));
+						id = unitOfMeasureObjects [2].unitScale == Constants.englishUnit ? Convert.ToString (selectedFavorite.idValueEnglish) : Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.idValueEnglish, selectedFavorite.idUnit));
 						pickerRows [2].LoadPickerData (id);
 					} else {
 						if (pickerRows [2].GetSelectedIndex () > -1) {
@@ -674,7 +674,7 @@ namespace eRedbook
 				idInEnglish = Convert.ToString(selectedFavorite.idValueEnglish);
 
 				int index = -1;
-				if (unitOfMeasureObjects [0].unitScale == "English") {
+				if (unitOfMeasureObjects [0].unitScale == Constants.englishUnit) {
 					od = selectedFavorite.odValueEnglish;
 				}
 				else {
@@ -695,7 +695,7 @@ namespace eRedbook
 				
 				pickerRows [0].RegisterSelectedIndexChangeEvent ();
 
-				if (unitOfMeasureObjects [1].unitScale == "English")
+				if (unitOfMeasureObjects [1].unitScale == Constants.englishUnit)
 					wt = Convert.ToString (selectedFavorite.weightValueEnglish);
 				else
 					wt = Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
@@ -704,7 +704,7 @@ namespace eRedbook
 				// changes then rebuild them from the favourite.
 				pickerRows [1].LoadPickerData (wt);
 
-				if (unitOfMeasureObjects [2].unitScale == "English")
+				if (unitOfMeasureObjects [2].unitScale == Constants.englishUnit)
 					id = Convert.ToString (selectedFavorite.idValueEnglish);
 				else
 					id = Convert.ToString (UnitConversions.ConvertToMetric (selectedFavorite.idValueEnglish, selectedFavorite.idUnit));

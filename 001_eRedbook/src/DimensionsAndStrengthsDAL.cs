@@ -29,9 +29,9 @@ namespace eRedbook
                 pipe_data DimensionsAndStrengthsResultForSelectedData = pipeResult.FirstOrDefault();
                 // Groups thousands and keeps at most three decimals, so 12345.6789 is shown as
                 // 12,345.679 and 5 as 5.
-                string formatString = "###,###,##0.###";
+                string formatString = Constants.dimensionsOutPutFormat;
                 // Any preference other than exactly "English" takes the metric branch.
-                if (Common.GetUnitOfPreferenceFromApplicationproperties() == "English")
+                if (Common.GetUnitOfPreferenceFromApplicationproperties() == Constants.englishUnit)
                 {
                     DimensionsAndStrengthsResult.Add(Common.FormatNumber(DimensionsAndStrengthsResultForSelectedData.drift_dia,formatString));
                     // The coupling type, thread type and alloy codes are added as their text and

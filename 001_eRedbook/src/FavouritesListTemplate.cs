@@ -17,7 +17,7 @@ namespace eRedbook
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = Color.Black,
-                FontSize = 18
+                FontSize = Constants.generalFontSize
             };
 
             listLabel.SetBinding(Label.TextProperty, "listLabel");

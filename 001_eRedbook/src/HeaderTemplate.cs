@@ -25,7 +25,7 @@ namespace eRedbook
 				Text = header,
 				HorizontalOptions = LayoutOptions.Start,
 				VerticalOptions = LayoutOptions.Center,
-				FontSize=16,
+				FontSize=Constants.resultFontSize,
 				TextColor=Color.Black,
 			};
 
@@ -36,8 +36,8 @@ namespace eRedbook
 				Children = { headerTitle},
 				Orientation = StackOrientation.Horizontal,
 				Padding = Constants.resultListPadding,
-				BackgroundColor=Color.FromHex("D3D3D3"),
-				HeightRequest=25,
+				BackgroundColor=Color.FromHex(Constants.resultheaderBackgroundColor),
+				HeightRequest=Constants.resultRowHeaderheight,
 				IsVisible=false
 			};
 

@@ -32,19 +32,19 @@ namespace eRedbook
         {
             navBarLeftButton = new navigationBarLeftButton
             {
-                Image = "settings.png",
+                Image = Constants.settingsIcon,
             };
 
             pageTitle = new Image
             {
-                Source = "hblogo.png"
+                Source = Constants.quabetroLogo
             };
 
             var homeListViewItems = new List<HomeListItem>
             {
                 new HomeListItem
                 {
-                    imagePath = "dns.png",
+                    imagePath = Constants.dimensionsImage,
                     rowText = AppResources.Dimensions_and_Strengths,
                     rowColor = Color.White,
                     targetPageId = Enums.targetPageIds.DimensionsStrengths,
@@ -52,15 +52,15 @@ namespace eRedbook
                 },
                  new HomeListItem
                 {
-                    imagePath = "inhole.png",
+                    imagePath = Constants.tubeInHoleImage,
                     rowText = AppResources.Tub_Cas_Pipe_in_Hole,
-                    rowColor = Color.FromHex("fafafa"),
+                    rowColor = Color.FromHex(Constants.homelistGreyBackgroundColor),
                     targetPageId = Enums.targetPageIds.TubInHole,
 
                 },
                   new HomeListItem
                 {
-                    imagePath = "incasing.png",
+                    imagePath = Constants.tubeInCasingImage,
                     rowText = AppResources.Tub_Cas_Pipe_in_Casing,
                     rowColor = Color.White,
                     targetPageId = Enums.targetPageIds.TubInCasing,
@@ -68,9 +68,9 @@ namespace eRedbook
                 },
                  new HomeListItem
                 {
-                    imagePath = "capacity.png",
+                    imagePath = Constants.capacityImage,
                     rowText = AppResources.Capacity,
-                    rowColor = Color.FromHex("fafafa"),
+                    rowColor = Color.FromHex(Constants.homelistGreyBackgroundColor),
                     targetPageId = Enums.targetPageIds.Capacity,
                 }
         };
@@ -111,19 +111,19 @@ namespace eRedbook
                         HorizontalOptions = LayoutOptions.Start
                     };
                     rowImage.SetBinding(Image.SourceProperty, "imagePath");
-                    rowImage.HeightRequest = 60;
+                    rowImage.HeightRequest = Constants.homePageImageHeight;
 
                     var rowText = new Label
                     {
                         VerticalOptions = LayoutOptions.Center,
                         HorizontalOptions = LayoutOptions.Start,
-                        TextColor = Color.FromHex("333333")
+                        TextColor = Color.FromHex(Constants.contentColor)
                     };
                     rowText.SetBinding(Label.TextProperty, "rowText");
-                    rowText.FontSize = 18;
+                    rowText.FontSize = Constants.generalFontSize;
 
                     var image = new Image { HorizontalOptions = LayoutOptions.EndAndExpand };
-                    image.Source = "disclosureArrow.png";
+                    image.Source = Constants.rightArrow;
                     View rowContentStackLayout= new StackLayout();
                     // iOS rows show a disclosure arrow; Android rows leave it out. On other
                     // platforms the row falls back to an empty StackLayout.
@@ -167,7 +167,7 @@ namespace eRedbook
                 })
             };
             listView.SeparatorColor = Color.White;
-            listView.RowHeight = 80;
+            listView.RowHeight = Constants.homelistRowHeight;
 
             footerLabel = new Label
             {
@@ -175,7 +175,7 @@ namespace eRedbook
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.Center,
                 TextColor = Color.White,
-                FontSize = 14,
+                FontSize = Constants.footerFontSize,
                 Text =""
             };
 
@@ -192,7 +192,7 @@ namespace eRedbook
             {
                 VerticalOptions = LayoutOptions.End,
                 BackgroundColor = Color.White,
-                HeightRequest = 40,
+                HeightRequest = Constants.footerHeight,
                 Padding = Constants.footerPadding,
                 Children =
                 {
@@ -233,7 +233,7 @@ namespace eRedbook
             {
                 var topLayout = new StackLayout
                 {
-                    Spacing = 0
+                    Spacing = Constants.zeroSpacing
                 };
                 topLayout.Children.Add(navigationBar);
                 topLayout.Children.Add(listView);
@@ -244,7 +244,7 @@ namespace eRedbook
             {
                 var topLayout = new StackLayout
                 {
-                    Spacing = 0
+                    Spacing = Constants.zeroSpacing
                 };
                 topLayout.Children.Add(listView);
                 topLayout.Children.Add(footerLayout);
@@ -262,7 +262,7 @@ namespace eRedbook
                     // Get Selected Item
                     var itemSelected = (HomeListItem)e.SelectedItem;
                     Constants.selectedModule = itemSelected.targetPageId;
-                    Constants.tubeType = "Casing";
+                    Constants.tubeType = Constants.Casing_TubeType;
                     // Redirect to target page
                     switch (itemSelected.targetPageId)
                     {
@@ -348,7 +348,7 @@ namespace eRedbook
         {
             try
             {
-                odPicker = eredbookDAL.GetODpickerOptions("Casing", Common.GetUnitOfPreferenceFromApplicationproperties());
+                odPicker = eredbookDAL.GetODpickerOptions(Constants.Casing_TubeType, Common.GetUnitOfPreferenceFromApplicationproperties());
                 // Snapshot copies of the English and metric OD lists used when a tool page
                 // launches; ToList copies them so later edits to the source lists do not affect
                 // the snapshots.
@@ -413,7 +413,7 @@ namespace eRedbook
                         {
                             // The footer is white until the first ad is shown, so an empty or
                             // missing ad list leaves a blank white strip.
-                            footerLayout.BackgroundColor = Color.FromHex("999999");
+                            footerLayout.BackgroundColor = Color.FromHex(Constants.addFooterColor);
                             // Wraps the index: with 3 ads it cycles 1, 2, 0, 1, ... and with 1 ad
                             // it stays at 0. The index is kept below ads.Length even if the ads
                             // array is replaced by a shorter one between ticks.

@@ -12,7 +12,7 @@ namespace eRedbook
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Start,
                 TextColor = Color.Black,
-                FontSize = 18
+                FontSize = Constants.generalFontSize
             };
         }
         public static StackLayout CreateLeftLabelLayout(Label leftLabel)
@@ -47,7 +47,7 @@ namespace eRedbook
                 absLabelWithRightArrow = new AbsoluteLayout
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
-                    HeightRequest = 40,
+                    HeightRequest = Constants.pickerRowHeight,
                     VerticalOptions = LayoutOptions.Center,
                     Padding = Constants.pickerPadding
                 };
@@ -59,7 +59,7 @@ namespace eRedbook
                 absLabelWithRightArrow = new AbsoluteLayout
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
-                    HeightRequest = 40,
+                    HeightRequest = Constants.pickerRowHeight,
                     VerticalOptions = LayoutOptions.Center,
                     Padding = Constants.pickerPadding
                 };

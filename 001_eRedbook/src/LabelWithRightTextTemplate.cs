@@ -12,7 +12,7 @@ namespace eRedbook
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Start,
                 TextColor = Color.Black,
-                FontSize = 18
+                FontSize = Constants.generalFontSize
             };
         }
 
@@ -52,7 +52,7 @@ namespace eRedbook
             AbsoluteLayout absLabelWithRightText = new AbsoluteLayout
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                HeightRequest = 40,
+                HeightRequest = Constants.pickerRowHeight,
                 VerticalOptions = LayoutOptions.Center,
                 Padding = Constants.pickerPadding,
             };

@@ -41,7 +41,7 @@ namespace eRedbook
             NavigationPage.SetHasNavigationBar(this, false);
             navBarLeftButton = new navigationBarLeftButton()
             {
-                Image = "backButton.png"
+                Image = Constants.backButtonIcon
             };
             navBarRightButton = new navigationBarRightButton()
             {
@@ -112,7 +112,7 @@ namespace eRedbook
             noFavoritesLabel.Text = "No Favorites";
             var noFavoritesLabelLayout = LabelWithRightTextTemplate.CreateLeftLabelLayout(noFavoritesLabel);
             noFavoritesRow = LabelWithRightTextTemplate.CreateLeftLabelWithRightText(noFavoritesLabelLayout, new Label());
-            noFavoritesRow.BackgroundColor = Color.FromHex("fafafa");
+            noFavoritesRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
 
 
             favouritesListView = new NonScrollableListView()
@@ -161,7 +161,7 @@ namespace eRedbook
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
                         TextColor = Color.Black,
-                        FontSize = 18,
+                        FontSize = Constants.generalFontSize,
                     };
                     listLabel.SetBinding(Label.TextProperty, "listLabel");
                     var mainLayout = new StackLayout
@@ -227,7 +227,7 @@ namespace eRedbook
                     noFavoritesRow,
                     favouritesListView
                 },
-                Spacing = 0
+                Spacing = Constants.zeroSpacing
             };
 
             Content = new StackLayout()
@@ -239,7 +239,7 @@ namespace eRedbook
                     deleteFavoritesButtonLayout,
                 },
                 Padding = Constants.contentBottomPadding,
-                Spacing = 0
+                Spacing = Constants.zeroSpacing
             };
         }
 
@@ -250,20 +250,20 @@ namespace eRedbook
         void BtnCasing_Clicked(object sender, EventArgs e)
         {
             Common.HighlightButton(btnCasing, btnCasing, btnTubing, btnDp,btnCt);
-            Constants.favouritesTubeType = "Casing";
+            Constants.favouritesTubeType = Constants.Casing_TubeType;
             if (isAddButtonVisible)
             {
-                Constants.managerFavoritesTubeType = "Casing";
+                Constants.managerFavoritesTubeType = Constants.Casing_TubeType;
             }
             LoadNewFavourites(Constants.favouritesTubeType);
         }
         void BtnTubing_Clicked(object sender, EventArgs e)
         {
             Common.HighlightButton(btnTubing, btnCasing, btnTubing, btnDp,btnCt);
-            Constants.favouritesTubeType = "Tubing";
+            Constants.favouritesTubeType = Constants.Tubing_TubeType;
             if (isAddButtonVisible)
             {
-                Constants.managerFavoritesTubeType = "Tubing";
+                Constants.managerFavoritesTubeType = Constants.Tubing_TubeType;
             }
             LoadNewFavourites(Constants.favouritesTubeType);
         }
@@ -271,20 +271,20 @@ namespace eRedbook
         void BtnCt_Clicked(object sender, EventArgs e)
         {
             Common.HighlightButton(btnCt, btnCasing, btnTubing, btnDp,btnCt);
-            Constants.favouritesTubeType = "Coil Tubing";
+            Constants.favouritesTubeType = Constants.CT_TubeType;
             if (isAddButtonVisible)
             {
-                Constants.managerFavoritesTubeType = "Coil Tubing";
+                Constants.managerFavoritesTubeType = Constants.CT_TubeType;
             }
             LoadNewFavourites(Constants.favouritesTubeType);
         }
         void BtnDp_Clicked(object sender, EventArgs e)
         {
             Common.HighlightButton(btnDp, btnCasing, btnTubing, btnDp,btnCt);
-            Constants.favouritesTubeType = "Drill Pipe";
+            Constants.favouritesTubeType = Constants.DP_TubeType;
             if (isAddButtonVisible)
             {
-                Constants.managerFavoritesTubeType = "Drill Pipe";
+                Constants.managerFavoritesTubeType = Constants.DP_TubeType;
             }
             LoadNewFavourites(Constants.favouritesTubeType);
         }
@@ -336,19 +336,19 @@ namespace eRedbook
             // Indexes follow tabButtonDelegates order; an unknown tab name calls nothing.
             switch (Constants.favouritesTubeType)
             {
-                case "Casing":
+                case Constants.Casing_TubeType:
                     tabButtonDelegates[0](null, null);
                     break;
 
-                case "Tubing":
+                case Constants.Tubing_TubeType:
                     tabButtonDelegates[1](null, null);
                     break;
 
-                case "Drill Pipe":
+                case Constants.DP_TubeType:
                     tabButtonDelegates[2](null, null);
                     break;
 
-                case "Coil Tubing":
+                case Constants.CT_TubeType:
                     tabButtonDelegates[3](null, null);
                     break;
             }
@@ -365,7 +365,7 @@ namespace eRedbook
             {
                 if (checkBox[i] != null)
                 {
-                    if (checkBox[i].Text == "Checked")
+                    if (checkBox[i].Text == Constants.checkBoxChecked)
                     {
                         favouritesDisplayList[i].checkedToDelete = true;
                         tempCount++;
@@ -416,20 +416,20 @@ namespace eRedbook
             switch (selectedTab)
             {
 
-                case "Casing":
+                case Constants.Casing_TubeType:
 
                     BtnCasing_Clicked(null, null);
                     break;
 
-                case "Tubing":
+                case Constants.Tubing_TubeType:
                     BtnTubing_Clicked(null, null);
                     break;
 
-                case "Drill Pipe":
+                case Constants.DP_TubeType:
                     BtnDp_Clicked(null, null);
                     break;
 
-                case "Coil Tubing":
+                case Constants.CT_TubeType:
                     BtnCt_Clicked(null, null);
                     break;
 

@@ -140,7 +140,7 @@ namespace eRedbook
 		{
 			string message = "";
 			
-			if (unitScale == "English")
+			if (unitScale == Constants.englishUnit)
 			{
 				if (value < boundaryLimits.minValueEnglish || value > boundaryLimits.maxValueEnglish)
 				{

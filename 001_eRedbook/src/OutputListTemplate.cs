@@ -13,7 +13,7 @@ namespace eRedbook
 			{
 				HorizontalOptions = LayoutOptions.StartAndExpand,
 				VerticalOptions = LayoutOptions.Center,
-				FontSize=16,
+				FontSize=Constants.resultFontSize,
 				TextColor=Color.Black,
 			};
 			// Binding paths are strings; renaming OutputObject.labelText or outputValue breaks
@@ -24,7 +24,7 @@ namespace eRedbook
 			{
 				HorizontalOptions = LayoutOptions.EndAndExpand,
 				VerticalOptions = LayoutOptions.Center,
-				FontSize=16,
+				FontSize=Constants.resultFontSize,
 				TextColor=Color.Black
 			};
 			labelValue.SetBinding(Label.TextProperty, "outputValue");

@@ -16,7 +16,7 @@ namespace eRedbook
 				Text = column1Name,
 				XAlign = TextAlignment.Center,
 				TextColor = Color.Gray,
-				FontSize = 16, FontAttributes = FontAttributes.Bold
+				FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 			};
 
 			// Every column uses the same white background, spacing and padding so the four cells
@@ -24,7 +24,7 @@ namespace eRedbook
 			var column1 = new StackLayout
 			{
 				BackgroundColor = Color.White,
-				Spacing = 20,
+				Spacing = Constants.resultitemsSpacing,
 				Padding = Constants.resultGridPadding,
 				Orientation = StackOrientation.Vertical,
 				Children =
@@ -35,7 +35,7 @@ namespace eRedbook
 							Text = column1Value,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						}
 				}
 			};
@@ -44,7 +44,7 @@ namespace eRedbook
 			var column2 = new StackLayout
 			{
 				BackgroundColor = Color.White,
-				Spacing = 20,
+				Spacing = Constants.resultitemsSpacing,
 				Padding = Constants.resultGridPadding,
 				Orientation = StackOrientation.Vertical,
 				Children =
@@ -54,14 +54,14 @@ namespace eRedbook
 							Text = column2Name,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						},
 					new Label
 						{
 							Text = column2Value,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						}
 				}
 			};
@@ -70,7 +70,7 @@ namespace eRedbook
 			var column3 = new StackLayout
 			{
 				BackgroundColor = Color.White,
-				Spacing = 20,
+				Spacing = Constants.resultitemsSpacing,
 				Padding = Constants.resultGridPadding,
 				Orientation = StackOrientation.Vertical,
 				Children =
@@ -80,14 +80,14 @@ namespace eRedbook
 							Text = column3Name,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						},
 					new Label
 						{
 							Text = column3Value,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						}
 				}
 			};
@@ -96,7 +96,7 @@ namespace eRedbook
 			var column4 = new StackLayout
 			{
 				BackgroundColor = Color.White,
-				Spacing = 20,
+				Spacing = Constants.resultitemsSpacing,
 				Padding = Constants.resultGridPadding,
 				Orientation = StackOrientation.Vertical,
 				Children =
@@ -106,14 +106,14 @@ namespace eRedbook
 							Text = column4Name,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						},
 					new Label
 						{
 							Text = column4Value,
 							XAlign = TextAlignment.Center,
 							TextColor = Color.Gray,
-							FontSize = 16, FontAttributes = FontAttributes.Bold
+							FontSize = Constants.resultFontSize, FontAttributes = FontAttributes.Bold
 						}
 				}
 			};
@@ -123,7 +123,7 @@ namespace eRedbook
 			var outputTable = new Grid
 			{
 				ColumnSpacing = 1,
-				BackgroundColor = Color.FromHex("D3D3D3")
+				BackgroundColor = Color.FromHex(Constants.resultheaderBackgroundColor)
 			};
 			// A single Auto row sizes to the tallest column, so a long name in one column grows
 			// the whole row.

@@ -106,7 +106,7 @@ namespace eRedbook
 
 			foreach (string item in data)
 			{
-				Picker.Items.Add(Common.FormatNumber(item, "###,###,##0.###"));
+				Picker.Items.Add(Common.FormatNumber(item, Constants.dimensionsOutPutFormat));
 			}
 
 			// With no choices, an OD row keeps its text colour and arrow. Any other row blanks its
@@ -156,7 +156,7 @@ namespace eRedbook
 			this.Picker.IsVisible = true;
 			this.Picker.IsEnabled = true;
 			this.RightArrow.Opacity = 1;
-			this.UnitLabel.TextColor = Color.FromHex("0099FF");
+			this.UnitLabel.TextColor = Color.FromHex(Constants.pickeritemBlueColor);
 			RegisterSelectedIndexChangeEvent();
 		}
 
@@ -223,7 +223,7 @@ namespace eRedbook
 				// the number alone.
 				var tempUOM = rowObject.uoM.Replace(" ", "");
 
-				value = Common.FormatNumber(value, "###,###,##0.###");
+				value = Common.FormatNumber(value, Constants.dimensionsOutPutFormat);
 
 				if (tempUOM == "")
 				{
@@ -254,7 +254,7 @@ namespace eRedbook
 				Padding = Constants.pickerLeftLabelPadding,
 				VerticalOptions = LayoutOptions.Center,
 				HorizontalOptions = LayoutOptions.Start,
-				HeightRequest = 40,
+				HeightRequest = Constants.pickerRowHeight,
 				Children = {
 						pickerLabel
 					}
@@ -282,7 +282,7 @@ namespace eRedbook
 
 			this.HorizontalOptions = LayoutOptions.FillAndExpand;
 			this.VerticalOptions = LayoutOptions.Center;
-			this.HeightRequest = 40;
+			this.HeightRequest = Constants.pickerRowHeight;
 			this.Children.Add(labelLayout);
 			this.Children.Add(unitLayout);
 			// The arrow is added only on iOS, though its layout bounds are set on every platform.

@@ -17,14 +17,14 @@ namespace eRedbook
 
 			Common.GetUnitOfPreferenceFromApplicationproperties();
 
-			if(!Xamarin.Forms.Application.Current.Properties.ContainsKey("ShowOnlyAPIparts"))
+			if(!Xamarin.Forms.Application.Current.Properties.ContainsKey(Constants.showOnlyAPIparts))
 			{
-				Common.SaveToApplicationProperties("ShowOnlyAPIparts", true);
+				Common.SaveToApplicationProperties(Constants.showOnlyAPIparts, true);
 			}
 
 			// The flag is read back from application properties instead of the literal, so a
 			// stored false from an earlier session is kept.
-			Constants.showOnlyAPIFlag = Convert.ToBoolean(Common.GetFromApplicationProperties("ShowOnlyAPIparts"));
+			Constants.showOnlyAPIFlag = Convert.ToBoolean(Common.GetFromApplicationProperties(Constants.showOnlyAPIparts));
 
 			Common.configureResultsList = applicationOptionsDAL.GetConfigureResults();
 		}

@@ -35,7 +35,7 @@ namespace eRedbook
 		{
             NavigationPage.SetHasNavigationBar(this, false);
 
-            navBarLeftButton = new navigationBarLeftButton() { Image = "backButton.png" };
+            navBarLeftButton = new navigationBarLeftButton() { Image = Constants.backButtonIcon };
             navBarRightButton = new navigationBarRightButton() { Text = "Copy" };
             pageTitle = new Label { Text = AppResources.Results };
 
@@ -66,7 +66,7 @@ namespace eRedbook
             // lets touches pass to the surrounding ScrollView, since the rows are display only.
             totals_outputList = new NonScrollableListView
             {
-                RowHeight = 23,
+                RowHeight = Constants.resultRowheight,
                 SeparatorColor = Color.White,
                 InputTransparent = true,
                 IsVisible = false,
@@ -88,7 +88,7 @@ namespace eRedbook
 
             factors_outputList = new NonScrollableListView
             {
-                RowHeight = 23,
+                RowHeight = Constants.resultRowheight,
                 SeparatorColor = Color.White,
                 InputTransparent = true,
                 IsVisible = false,
@@ -128,7 +128,7 @@ namespace eRedbook
 
             this.Content = new StackLayout
             {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children = {
 					navigationBar,
 
@@ -136,7 +136,7 @@ namespace eRedbook
                         Padding = Constants.contentBottomPadding,
 						Content = 
 							new StackLayout {
-                            Spacing = 0,
+                            Spacing = Constants.zeroSpacing,
 								Children = {
 									tableGrid, 
 
@@ -170,7 +170,7 @@ namespace eRedbook
             Dictionary<string, string> labels = (resultType == Enums.resultType.Totals) ? Common.GetTotalsLabels() : Common.GetFactorsLabels();
             // Totals keep two decimals and factors four, so 1234.5 shows as "1,234.50" in totals
             // and "1,234.5000" in factors.
-            string format = (resultType == Enums.resultType.Totals) ? "###,###,##0.00" : "###,###,##0.0000";
+            string format = (resultType == Enums.resultType.Totals) ? Constants.OutPutFormat2Decimal : Constants.OutPutFormat4Decimal;
 
             // Visible toggles are read by position: totals use flags from index 0 onward, factors
             // from index 3 onward, one flag per label in dictionary enumeration order. Adding or
@@ -198,7 +198,7 @@ namespace eRedbook
 
             for (int i = 1; i < outputList.Count; i = i + 2)
             {
-                outputList[i].rowColor = Color.FromHex("F4F4F4");
+                outputList[i].rowColor = Color.FromHex(Constants.resultRowBackgroundGreyColor);
             }
 
             return outputList;

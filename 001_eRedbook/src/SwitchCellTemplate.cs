@@ -11,8 +11,8 @@ namespace eRedbook
         {
             return new StackLayout()
             {
-                HeightRequest = 20,
-                BackgroundColor = Color.FromHex("B5B5B5"),
+                HeightRequest = Constants.emptyRowheight,
+                BackgroundColor = Color.FromHex(Constants.emptyRowColor),
             };
         }
         /// <summary>
@@ -24,7 +24,7 @@ namespace eRedbook
             leftLabel.VerticalOptions = LayoutOptions.Center;
             leftLabel.HorizontalOptions = LayoutOptions.Start;
             leftLabel.TextColor = Color.Black;
-            leftLabel.FontSize = 18;
+            leftLabel.FontSize = Constants.generalFontSize;
 
             var leftSL = new StackLayout
             {
@@ -37,7 +37,7 @@ namespace eRedbook
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions = LayoutOptions.Center,
                 Padding = Constants.switchCellPadding,
-                HeightRequest = 40,
+                HeightRequest = Constants.pickerRowHeight,
                 Children = { swtch }
             };
 
@@ -47,7 +47,7 @@ namespace eRedbook
                 Orientation = StackOrientation.Horizontal,
                 Padding = Constants.rightPadding,
                 BackgroundColor = backgroundColor,
-                HeightRequest = 40,
+                HeightRequest = Constants.pickerRowHeight,
                 Children =
         {
             leftSL,

@@ -16,7 +16,7 @@ namespace eRedbook
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.Start,
                 Aspect = Aspect.AspectFill,
-                Source = "SegmentedControlBackground.png"
+                Source = Constants.tabBackground
             };
         }
 
@@ -25,10 +25,10 @@ namespace eRedbook
             return new MultiLineButton()
             {
                 TextColor = Color.Gray,
-                BorderColor = Color.FromHex("ABABAB"),
+                BorderColor = Color.FromHex(Constants.buttonBorderColor),
                 BackgroundColor = Color.Transparent,
-                HeightRequest = 55,
-                FontSize = 16
+                HeightRequest = Constants.tabButtonHeight,
+                FontSize = Constants.buttonFontSize
             };
         }
 
@@ -58,7 +58,7 @@ namespace eRedbook
             grid.Children.Add(btnDp, 2, 0);
             grid.Children.Add(btnCt, 3, 0);
             grid.Padding = Constants.tabButtonPadding;
-            grid.BackgroundColor = Color.FromHex("E8E8E8");
+            grid.BackgroundColor = Color.FromHex(Constants.tabBackgroundColor);
             // The grid is wrapped so it can be stretched over the whole AbsoluteLayout.
             var tabLayout = new AbsoluteLayout
             {

@@ -18,7 +18,7 @@ namespace eRedbook
 		bool isFirst;
 		public TermsAndConditions ()
 		{
-			navBarLeftButton = new navigationBarLeftButton { Image="backButton.png" };
+			navBarLeftButton = new navigationBarLeftButton { Image=Constants.backButtonIcon };
 			pageTitle = new Label { Text = AppResources.Terms_and_Conditions };
 			isFirst = true;
 
@@ -46,13 +46,13 @@ namespace eRedbook
 
 
 			var groupContent = AppResources.Terms_iOS;
-			var groupLabel = new Label { Text = groupContent, FontSize = 16 };
+			var groupLabel = new Label { Text = groupContent, FontSize = Constants.contentFontSize };
 
 			scrollView = new ScrollView {
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				Padding = Constants.contentPagePadding,
 				Content = new StackLayout {
-					Spacing = 0,
+					Spacing = Constants.zeroSpacing,
 					Children = {
 						groupLabel
 					}
@@ -60,7 +60,7 @@ namespace eRedbook
 			};
 
 			Content = new StackLayout {
-				Spacing = 0,
+				Spacing = Constants.zeroSpacing,
 				Children = {
 					navigationBar,
 					scrollView

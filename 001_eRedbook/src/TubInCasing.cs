@@ -48,13 +48,13 @@ namespace eRedbook
             outerCasingHeader.IsVisible = true;
             outerCasingODPickerValues = _odPicker;
             outerCasingPickerObjects = new List<CustomPickerRowObject> {
-                new CustomPickerRowObject { leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity = 1, rowColor = Color.FromHex("fafafa"),
+                new CustomPickerRowObject { leftLabel = AppResources.OD, rightLabel = AppResources.Select, rightArrowOpacity = 1, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor),
                 isPickerVisible = true, pickerList = outerCasingODPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[0].unit, isUnitVisible = true
             },
                 new CustomPickerRowObject { leftLabel = AppResources.Weight, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.White,
                 isPickerVisible = false, pickerList = outerCasingWTPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[1].unit, isUnitVisible = false
             },
-                new CustomPickerRowObject { leftLabel = AppResources.ID, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.FromHex("fafafa"),
+                new CustomPickerRowObject { leftLabel = AppResources.ID, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor),
                 isPickerVisible = false, pickerList = outerCasingIDPickerValues, pickerSelectedIndex = -1, uoM = unitOfMeasureObjects[2].unit, isUnitVisible = false
             },
                 new CustomPickerRowObject { leftLabel = AppResources.Grade, rightLabel = AppResources.Select, rightArrowOpacity = 0, rowColor = Color.White,
@@ -145,7 +145,7 @@ namespace eRedbook
             };
 
             outerCasinglistView.SeparatorColor = Color.White;
-            outerCasinglistView.RowHeight = 40;
+            outerCasinglistView.RowHeight = Constants.pickerRowHeight;
 
             // Height is fixed to rows times row height plus 2 so the non-scrolling list shows all
             // four rows inside the outer ScrollView; for example, 40 * 4 + 2 = 162.
@@ -192,12 +192,12 @@ namespace eRedbook
             // The inner OD row shares the outer OD row object as binding context, so both rows see
             // the same bound properties.
             innerCasingRow.BindingContext = outerCasingPickerObjects[0];
-            innerCasingRow.BackgroundColor = Color.FromHex("fafafa");
+            innerCasingRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
 
             innerCasingrowObjectsList = new List<CustomPickerRowObject>
             {
                 new CustomPickerRowObject { leftLabel = AppResources.Depth, rightLabel = "1 " + unitOfMeasureObjects[3].unit, rightArrowOpacity = 1, rowColor = Color.White, uoM = unitOfMeasureObjects[3].unit, isUnitVisible = true, value = 1.0},
-                new CustomPickerRowObject { leftLabel = AppResources.Number_of_strings, rightLabel = "1", rightArrowOpacity = 1, rowColor = Color.FromHex("fafafa"), uoM = "", isUnitVisible = true, value = 1.0}
+                new CustomPickerRowObject { leftLabel = AppResources.Number_of_strings, rightLabel = "1", rightArrowOpacity = 1, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor), uoM = "", isUnitVisible = true, value = 1.0}
             };
 
 
@@ -269,7 +269,7 @@ namespace eRedbook
             };
 
             innerCasinglistView.SeparatorColor = Color.White;
-            innerCasinglistView.RowHeight = 40;
+            innerCasinglistView.RowHeight = Constants.pickerRowHeight;
 
             innerCasinglistView.HeightRequest = innerCasinglistView.RowHeight * innerCasingrowObjectsList.Count + 2;
 
@@ -304,7 +304,7 @@ namespace eRedbook
                 Content = new StackLayout
                 {
 
-                    Spacing = 0,
+                    Spacing = Constants.zeroSpacing,
                     Children = {
                 outerCasingHeader,
                 outerCasinglistView,
@@ -321,7 +321,7 @@ namespace eRedbook
             Content = new StackLayout
             {
 
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children = {
                     navigationBar,
                     scrollContent
@@ -652,8 +652,8 @@ namespace eRedbook
             try
             {
                 Common.HighlightButton(btnCasing, new Button[] { btnCasing, btnTubing, btnDp, btnCt });
-                Constants.tubeType = "Casing";
-                Constants.casingTubeType = "Casing";
+                Constants.tubeType = Constants.Casing_TubeType;
+                Constants.casingTubeType = Constants.Casing_TubeType;
 
                 // Inner OD options depend on the chosen tube type and the current OD unit scale,
                 // so they are reloaded each time the tab changes.
@@ -682,8 +682,8 @@ namespace eRedbook
             {
 
                 Common.HighlightButton(btnTubing, new Button[] { btnCasing, btnTubing, btnDp, btnCt });
-                Constants.tubeType = "Tubing";
-                Constants.casingTubeType = "Tubing";
+                Constants.tubeType = Constants.Tubing_TubeType;
+                Constants.casingTubeType = Constants.Tubing_TubeType;
 
                 odPickerValues = tubInCasingDAL.GetInnerODpickerOptions(Constants.tubeType,
                     unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
@@ -706,8 +706,8 @@ namespace eRedbook
             try
             {
                 Common.HighlightButton(btnDp, new Button[] { btnCasing, btnTubing, btnDp, btnCt });
-                Constants.tubeType = "Drill Pipe";
-                Constants.casingTubeType = "Drill Pipe";
+                Constants.tubeType = Constants.DP_TubeType;
+                Constants.casingTubeType = Constants.DP_TubeType;
 
                 odPickerValues = tubInCasingDAL.GetInnerODpickerOptions(Constants.tubeType,
                     unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
@@ -729,8 +729,8 @@ namespace eRedbook
             try
             {
                 Common.HighlightButton(btnCt, new Button[] { btnCasing, btnTubing, btnDp, btnCt });
-                Constants.tubeType = "Coil Tubing";
-                Constants.casingTubeType = "Coil Tubing";
+                Constants.tubeType = Constants.CT_TubeType;
+                Constants.casingTubeType = Constants.CT_TubeType;
 
                 odPickerValues = tubInCasingDAL.GetInnerODpickerOptions(Constants.tubeType,
                     unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
@@ -772,7 +772,7 @@ namespace eRedbook
                 double outerOD;
                 // In the English scale the OD strings may not parse directly, so the DAL converts
                 // them to a number; in metric they are converted as plain numbers.
-                if (unitOfMeasureObjects[0].unitScale == "English")
+                if (unitOfMeasureObjects[0].unitScale == Constants.englishUnit)
                     outerOD = tubInCasingDAL.GetDoubleOutDia(odString);
                 else outerOD = Convert.ToDouble(odString);
 
@@ -815,7 +815,7 @@ namespace eRedbook
             ButtonsTemplate.DisableButton(addToFav);
              ButtonsTemplate.DisableButton(getResultsButton);
             // The OD list is always reloaded from the "Casing" options, whichever tab is active.
-            outerCasingODPickerValues = tubInCasingDAL.GetODpickerOptions("Casing", unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
+            outerCasingODPickerValues = tubInCasingDAL.GetODpickerOptions(Constants.Casing_TubeType, unitOfMeasureObjects.Find(x => x.name == AppResources.OD).unitScale);
             outerCasingRows[0].LoadPickerData(outerCasingODPickerValues, false, false);
 
 
@@ -827,7 +827,7 @@ namespace eRedbook
         /// </summary>
         public override void GetFavourites_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new ManageFavorites(false, "Casing", getFavouritesDelegate, tabButtonDelegates));
+            Navigation.PushAsync(new ManageFavorites(false, Constants.Casing_TubeType, getFavouritesDelegate, tabButtonDelegates));
         }
 
         /// <summary>
@@ -913,7 +913,7 @@ namespace eRedbook
                         {
                             // A favourite's OD is rebuilt from its English value, since the picker
                             // may not list it in the new scale.
-                            od = unitOfMeasureObjects[0].unitScale == "English" ? 
+                            od = unitOfMeasureObjects[0].unitScale == Constants.englishUnit ? 
                                 Convert.ToString(selectedFavorite.odValueEnglish) : 
                                 Convert.ToString(UnitConversions.ConvertToMetric(tubInCasingDAL.GetDoubleOutDia(selectedFavorite.odValueEnglish), 
                                 selectedFavorite.odUnit));
@@ -946,7 +946,7 @@ namespace eRedbook
 
                         if (tookFromFavourites)
                         {
-                            wt = unitOfMeasureObjects[1].unitScale == "English" ?
+                            wt = unitOfMeasureObjects[1].unitScale == Constants.englishUnit ?
                                 Convert.ToString(selectedFavorite.weightValueEnglish) :
                                 Convert.ToString(UnitConversions.ConvertToMetric(selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
                             outerCasingRows[1].LoadPickerData(wt);
@@ -987,7 +987,7 @@ namespace eRedbook
 
                         if (tookFromFavourites)
                         { 
-                            id = unitOfMeasureObjects[2].unitScale == "English" ?
+                            id = unitOfMeasureObjects[2].unitScale == Constants.englishUnit ?
                                 Convert.ToString(selectedFavorite.idValueEnglish) :
                                 Convert.ToString(UnitConversions.ConvertToMetric(selectedFavorite.idValueEnglish, selectedFavorite.idUnit));
                             outerCasingRows[2].LoadPickerData(id);
@@ -1058,7 +1058,7 @@ namespace eRedbook
                 idInEnglish = Convert.ToString(selectedFavorite.idValueEnglish);
                 int index = -1;
 
-                if(unitOfMeasureObjects[0].unitScale == "English")
+                if(unitOfMeasureObjects[0].unitScale == Constants.englishUnit)
                     od  = selectedFavorite.odValueEnglish;
                 else
                    od = Convert.ToString(UnitConversions.ConvertToMetric(tubInCasingDAL.GetDoubleOutDia(selectedFavorite.odValueEnglish), selectedFavorite.odUnit));
@@ -1083,7 +1083,7 @@ namespace eRedbook
                 outerCasingRows[0].RegisterSelectedIndexChangeEvent();
 
                 //WT
-                if (unitOfMeasureObjects[1].unitScale == "English")
+                if (unitOfMeasureObjects[1].unitScale == Constants.englishUnit)
                     wt = Convert.ToString(selectedFavorite.weightValueEnglish);
                 else
                     wt = Convert.ToString(UnitConversions.ConvertToMetric(selectedFavorite.weightValueEnglish, selectedFavorite.weightUnit));
@@ -1095,7 +1095,7 @@ namespace eRedbook
                 outerCasingRows[1].LoadPickerData(wt);
 
                 //ID
-                if (unitOfMeasureObjects[2].unitScale == "English")
+                if (unitOfMeasureObjects[2].unitScale == Constants.englishUnit)
                     id = Convert.ToString(selectedFavorite.idValueEnglish);
                 else
                     id = Convert.ToString(UnitConversions.ConvertToMetric(selectedFavorite.idValueEnglish, selectedFavorite.idUnit));

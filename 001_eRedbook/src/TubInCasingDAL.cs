@@ -57,7 +57,7 @@ namespace eRedbook
             {
             }
 
-            if (unitPreference == "English")
+            if (unitPreference == Constants.englishUnit)
                 return innerODpickerValues;
             else
                 return innerODpickerValuesMetric;

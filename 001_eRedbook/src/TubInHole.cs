@@ -72,7 +72,7 @@ namespace eRedbook
 			holeDiaUnitLabel.Text = "0.000 " + holediaUnit;
             holeDiarightArrow = CustomPickerRowTemplate.CreateRightArrow();
             holeDiaRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout(holeDiaLabel, holeDiarightArrow, holeDiaUnitLabel, null);
-            holeDiaRow.BackgroundColor = (Color.FromHex("fafafa"));
+            holeDiaRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
             var holeDiaTap = new TapGestureRecognizer();
             holeDiaTap.Tapped += (sender, e) =>
             {
@@ -101,14 +101,14 @@ namespace eRedbook
             rightArrows[0] = CustomPickerRowTemplate.CreateRightArrow();
             rightArrows[0].Opacity = 1;
             odRow = CustomPickerRowTemplate.CreateCustomPickerRowLayout(odLabel, rightArrows[0], odUnitLabel, odPicker);
-            odRow.BackgroundColor = (Color.FromHex("fafafa"));
+            odRow.BackgroundColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
             // Resets to -1, so the first focus restores nothing until the user picks an OD.
             InitOdPreviousSelectedIndex();
             
             rowObjectsList = new List<CustomPickerRowObject>
             {
                 new CustomPickerRowObject { leftLabel = AppResources.Depth, rightLabel = "1 " +  unitOfMeasureObjects[2].unit, rightArrowOpacity = 1, rowColor = Color.White, uoM = unitOfMeasureObjects[2].unit, isUnitVisible = true, value = 1},
-                new CustomPickerRowObject { leftLabel = AppResources.Number_of_strings, rightLabel = "1", rightArrowOpacity = 1, rowColor = Color.FromHex("fafafa"), uoM = "", isUnitVisible = true, value = 1},
+                new CustomPickerRowObject { leftLabel = AppResources.Number_of_strings, rightLabel = "1", rightArrowOpacity = 1, rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor), uoM = "", isUnitVisible = true, value = 1},
                 new CustomPickerRowObject { leftLabel = AppResources.Excess, rightLabel = "0%", rightArrowOpacity = 1, rowColor = Color.White, uoM = "%", isUnitVisible = true, value = 0},
             };
 
@@ -165,7 +165,7 @@ namespace eRedbook
                 })
             };
             listView.SeparatorColor = Color.White;
-            listView.RowHeight = 40;
+            listView.RowHeight = Constants.pickerRowHeight;
             // The list itself does not scroll, so its height is sized to its rows: 40 * 3 + 2 =
             // 122. The extra 2 leaves room for the separators.
             listView.HeightRequest = (listView.RowHeight * rowObjectsList.Count) + 2;
@@ -189,7 +189,7 @@ namespace eRedbook
 
             StackLayout firstTabLayout = new StackLayout
             {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children = {
                     holeDiaRow,
                     customTab,
@@ -202,7 +202,7 @@ namespace eRedbook
 
             StackLayout parentLayout = new StackLayout
             {
-                Spacing = 0,
+                Spacing = Constants.zeroSpacing,
                 Children = {
                     navigationBar,
                     scrollView
@@ -321,7 +321,7 @@ namespace eRedbook
 
                 // The pipe type is stored in the shared Constants, so the page reopens on this tab
                 // next time.
-                Constants.holeTubeType = "Casing";
+                Constants.holeTubeType = Constants.Casing_TubeType;
 
                 // Every tab handler follows the same order: reset first, then reload, then check
                 // that items exist. If the reload came first, ResetPicker would clear the new
@@ -345,7 +345,7 @@ namespace eRedbook
             {
 				base.BtnTubing_Clicked(sender, e);
 
-                Constants.holeTubeType = "Tubing";
+                Constants.holeTubeType = Constants.Tubing_TubeType;
 
                 ResetPicker(null, null);
 
@@ -366,7 +366,7 @@ namespace eRedbook
             {
 				base.BtnDp_Clicked(sender, e);
 
-                Constants.holeTubeType = "Drill Pipe";
+                Constants.holeTubeType = Constants.DP_TubeType;
 
                 ResetPicker(null, null);
 
@@ -387,7 +387,7 @@ namespace eRedbook
             {
 				base.BtnCt_Clicked(sender, e);
 
-                Constants.holeTubeType = "Coil Tubing";
+                Constants.holeTubeType = Constants.CT_TubeType;
 
                 ResetPicker(null, null);
 
@@ -416,7 +416,7 @@ namespace eRedbook
                 double D2;
 
                 // D2 is the OD selected in the picker.
-				if (unitOfMeasureObjects[1].unitScale == "English")
+				if (unitOfMeasureObjects[1].unitScale == Constants.englishUnit)
 					D2 = tubInHoleDAL.GetDoubleOutDia(pkrVal);   // D2 is in English  
 				else
 					D2 = Convert.ToDouble(pkrVal);   // D2 is in SI   

@@ -64,7 +64,7 @@ namespace eRedbook
             {
                 if (flip)
                 {
-                    rowColor = Color.FromHex("fafafa");
+                    rowColor = Color.FromHex(Constants.pickerRowGreyBackgroundColor);
                     flip = false;
                 }
                 else
@@ -75,7 +75,7 @@ namespace eRedbook
                 List<string> filledPickerList = Common.unitOfMeasurePickerList(uom.unit, uom.unitScale);
                 // Index 0 means English and index 1 Metric; any scale other than "English" starts
                 // on Metric, so the picker list order must match.
-                pickerObjects.Add(new CustomPickerRowObject { leftLabel = uom.name, rightLabel = uom.unit, rightArrowOpacity = 1.0, rowColor = rowColor, isPickerVisible = true, pickerList = filledPickerList, pickerSelectedIndex = (uom.unitScale == "English" ? 0 : 1), uoM = uom.unit, isUnitVisible = true });
+                pickerObjects.Add(new CustomPickerRowObject { leftLabel = uom.name, rightLabel = uom.unit, rightArrowOpacity = 1.0, rowColor = rowColor, isPickerVisible = true, pickerList = filledPickerList, pickerSelectedIndex = (uom.unitScale == Constants.englishUnit ? 0 : 1), uoM = uom.unit, isUnitVisible = true });
             }
 
             // Save the selected Index values for comparison later
@@ -149,10 +149,10 @@ namespace eRedbook
             nonScrollListView.ItemTemplate = dataTemplate;
 
             nonScrollListView.SeparatorColor = Color.White;
-            nonScrollListView.RowHeight = 40;
+            nonScrollListView.RowHeight = Constants.pickerRowHeight;
 
-            ScrollView scrollView = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, Padding = Constants.contentBottomPadding, Content = new StackLayout { Spacing = 0, Children = { nonScrollListView } } };
-            var combineAllStack = new StackLayout { Spacing = 0, Children = { navigationBar, scrollView } };
+            ScrollView scrollView = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, Padding = Constants.contentBottomPadding, Content = new StackLayout { Spacing = Constants.zeroSpacing, Children = { nonScrollListView } } };
+            var combineAllStack = new StackLayout { Spacing = Constants.zeroSpacing, Children = { navigationBar, scrollView } };
 
             Content = combineAllStack;
 
@@ -186,11 +186,11 @@ namespace eRedbook
                 switch (selectedIndex)
                 {
                     case 0:
-                        unitOfMeasureObjects[indexOfPicker].unitScale = "English";
+                        unitOfMeasureObjects[indexOfPicker].unitScale = Constants.englishUnit;
                         break;
 
                     case 1:
-                        unitOfMeasureObjects[indexOfPicker].unitScale = "Metric";
+                        unitOfMeasureObjects[indexOfPicker].unitScale = Constants.metricUnit;
                         break;
                     default:
                         break;

@@ -108,7 +108,7 @@ namespace eRedbook
             }
 
             //UnitPreference to English or Metric
-            if (unitPreference == "English")
+            if (unitPreference == Constants.englishUnit)
                 result = nomDiaTempList;
             else
                 result = oDTempList;
@@ -210,12 +210,12 @@ namespace eRedbook
 				Common.idPickerValuesMetric = innerDiaTempListMetric.ToList();
 
                 //UnitPreference to English or Metric
-                if (wtUnitPreference == "English")
+                if (wtUnitPreference == Constants.englishUnit)
                     tempValuesForODPicker.Add(weightList);
                 else
                     tempValuesForODPicker.Add(weightTempListMetric);
                 
-                if (idUnitPreference == "English")
+                if (idUnitPreference == Constants.englishUnit)
                     tempValuesForODPicker.Add(innerDiaList);
                 else
                     tempValuesForODPicker.Add(innerDiaTempListMetric);
@@ -322,7 +322,7 @@ namespace eRedbook
 				Common.idPickerValuesMetric = innerDiaTempListMetric.ToList();
 
                 //UnitPreference to English or Metric
-                if (idUnitPreference == "English")
+                if (idUnitPreference == Constants.englishUnit)
                     tempValuesForWTPicker.Add(innerDiaList);
                 else
                     tempValuesForWTPicker.Add(innerDiaTempListMetric);
@@ -424,7 +424,7 @@ namespace eRedbook
 				Common.wtPickerValuesMetric = weightTempListMetric.ToList();
 
                 //UnitPreference to English or Metric
-                if (wtUnitPreference == "English")
+                if (wtUnitPreference == Constants.englishUnit)
                     tempValuesForIdPicker.Add(weightList);
                 else
                     tempValuesForIdPicker.Add(weightTempListMetric);
@@ -536,12 +536,12 @@ namespace eRedbook
 				Common.idPickerValuesMetric = innerDiaTempListMetric.ToList();
 
                 //UnitPreference to English or Metric
-                if (wtUnitPreference == "English")
+                if (wtUnitPreference == Constants.englishUnit)
                     tempValuesForGradePicker.Add(weightList);
                 else
                     tempValuesForGradePicker.Add(weightTempListMetric);
 
-                if (idUnitPreference == "English")
+                if (idUnitPreference == Constants.englishUnit)
                     tempValuesForGradePicker.Add(innerDiaList);
                 else
                     tempValuesForGradePicker.Add(innerDiaTempListMetric);
