@@ -895,7 +895,7 @@ namespace eRedbook
 
                 double value = 0;
                 string uom = "", pickerSelected = "";
-                int index1 = -1;
+                int newIndex = -1;
 
                 switch (index)
                 {
@@ -960,12 +960,12 @@ namespace eRedbook
                                 // The index is worked out before the list is swapped, so the same
                                 // entry can be selected again in the new unit; it stays -1 if
                                 // nothing was selected.
-                                index1 = Common.GetNewPickerIndex(pickerSelected, "Weight");
+                                newIndex = Common.GetNewPickerIndex(pickerSelected, "Weight");
                             }
 
                             outerCasingWTPickerValues = Common.GetSavedPickerValues("Weight", unitOfMeasureObjects[1].unitScale);
                             outerCasingRows[1].LoadPickerData(outerCasingWTPickerValues, false, false);
-                            outerCasingRows[1].Picker.SelectedIndex = index1;
+                            outerCasingRows[1].Picker.SelectedIndex = newIndex;
 
                             if (outerCasingRows[1].Picker.SelectedIndex > -1)
                             {
@@ -997,12 +997,12 @@ namespace eRedbook
                             if (outerCasingRows[2].GetSelectedIndex() > -1)
                             {
                                 pickerSelected = outerCasingRows[2].GetSelectedValue();
-                                index1 = Common.GetNewPickerIndex(pickerSelected, "ID");
+                                newIndex = Common.GetNewPickerIndex(pickerSelected, "ID");
                             }
 
                             outerCasingIDPickerValues = Common.GetSavedPickerValues("ID", unitOfMeasureObjects[2].unitScale);
                             outerCasingRows[2].LoadPickerData(outerCasingIDPickerValues, false, false);
-                            outerCasingRows[2].Picker.SelectedIndex = index1;
+                            outerCasingRows[2].Picker.SelectedIndex = newIndex;
 
                             if (outerCasingRows[2].Picker.SelectedIndex > -1)
                             {

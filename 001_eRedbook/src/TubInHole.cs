@@ -407,47 +407,47 @@ namespace eRedbook
 			try
 			{
 				/*From the new entry fields page, new values entered for the hole diameter, depth, number of strings and excess fields*/
-                double D1 = fieldValues[0];   // hole diameter
+                double holeDiameter = fieldValues[0];
                 
 				// This relies on an OD being selected. With index -1 the lookup throws and the
 				// catch below drops the click silently, though the button is disabled in that
 				// state.
-				string pkrVal = odPicker.Items[odPicker.SelectedIndex];
-                double D2;
+				string selectedOd = odPicker.Items[odPicker.SelectedIndex];
+                double outDiameter;
 
-                // D2 is the OD selected in the picker.
+                // The OD selected in the picker.
 				if (unitOfMeasureObjects[1].unitScale == Constants.englishUnit)
-					D2 = tubInHoleDAL.GetDoubleOutDia(pkrVal);   // D2 is in English  
+					outDiameter = tubInHoleDAL.GetDoubleOutDia(selectedOd);   // in English
 				else
-					D2 = Convert.ToDouble(pkrVal);   // D2 is in SI   
+					outDiameter = Convert.ToDouble(selectedOd);   // in SI
 
-                // D3 is the depth value entered in the new entry page.
-                double D3 = fieldValues[1];
+                // The depth value entered in the new entry page.
+                double depth = fieldValues[1];
 
-                double D4 = fieldValues[2];
-                double D5 = fieldValues[3];
+                double numberOfStrings = fieldValues[2];
+                double excess = fieldValues[3];
                 
                 // Units of the fields as selected in the UOM view
                 string diameterUnit = holediaUnit; 
                 string odUnit = unitOfMeasureObjects[1].unit; 
 				string depthUnit = unitOfMeasureObjects[2].unit; 
-                // D4 (strings) comes before D3 (depth) in the argument order. Keep this order if
+                // numberOfStrings comes before depth in the argument order. Keep this order if
                 // the signature changes.
-                results = Calculations.CalculateAnnulusVolume(D1, diameterUnit, D2, odUnit, D4, D3, depthUnit, D5);
+                results = Calculations.CalculateAnnulusVolume(holeDiameter, diameterUnit, outDiameter, odUnit, numberOfStrings, depth, depthUnit, excess);
 
                 // Check whether calculation resulted in negative value. If yes, show error message.
                 if (Common.CheckNegativeResults(results))
                 {
-                    string validationMessage = Common.CheckValidationError(D1, diameterUnit, D2, odUnit);
+                    string validationMessage = Common.CheckValidationError(holeDiameter, diameterUnit, outDiameter, odUnit);
                     DisplayAlert("", validationMessage, "OK");
                 }
                 else {
                     // The result page is pushed without being awaited. Any error raised after that
                     // point is not caught here.
                     Navigation.PushAsync(
-                        new Results(AppResources.Hole_Size, diameterUnit, D1,
-                                    AppResources.OD, odUnit, D2,
-                                    AppResources.Depth, depthUnit, D3,
+                        new Results(AppResources.Hole_Size, diameterUnit, holeDiameter,
+                                    AppResources.OD, odUnit, outDiameter,
+                                    AppResources.Depth, depthUnit, depth,
                                     results,
                                     AppResources.Weight, "",
                                     0));

@@ -44,24 +44,22 @@ namespace eRedbook.Droid
                 {
                     // Blocks on Result until the request completes, so this runs synchronously on
                     // the calling thread.
-                    var TempResult = MakeAsyncRequest(Constants.adsUrl, "text/html");
-
-                    res = TempResult.Result;
+                    res = MakeAsyncRequest(Constants.adsUrl, "text/html").Result;
                     // Overwrites the cache only after a successful fetch, keeping the previous
                     // copy otherwise.
-                    System.IO.File.WriteAllText(@path, res);
+                    System.IO.File.WriteAllText(path, res);
 
                 }
                 catch (Exception)
                 {
                     // Throws if no cached file exists yet, so the bundled copy should be written
                     // first.
-                    res = System.IO.File.ReadAllText(@path);
+                    res = System.IO.File.ReadAllText(path);
                 }
             }
             else
             {
-                res = System.IO.File.ReadAllText(@path);
+                res = System.IO.File.ReadAllText(path);
             }
 
             try
@@ -84,7 +82,7 @@ namespace eRedbook.Droid
         public void CreateLocalAdsJsonFile() {
             var storePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             string path = System.IO.Path.Combine(storePath, "AdsJson.txt");
-            using (var stream = (Xamarin.Forms.Forms.Context).Assets.Open("ads.json"))
+            using (var stream = Xamarin.Forms.Forms.Context.Assets.Open("ads.json"))
             {
                 using (System.IO.FileStream file = System.IO.File.Create(path))
                 {
