@@ -40,7 +40,7 @@ namespace eRedbook
                 Source = Constants.quabetroLogo
             };
 
-            var homeListViewItems = new List<HomeListItem>
+            var homeListItems = new List<HomeListItem>
             {
                 new HomeListItem
                 {
@@ -103,7 +103,7 @@ namespace eRedbook
             // Define ListView
             var listView = new ListView
             {
-                ItemsSource = homeListViewItems,
+                ItemsSource = homeListItems,
                 ItemTemplate = new DataTemplate(() =>
                 {
                     var rowImage = new Image
